@@ -1,0 +1,14 @@
+/*
+ * Static entry point that hands text parsing to JSONNode.Parse.
+ */
+namespace SimpleJSON
+{
+    public static class JSON
+    {
+        public static JSONNode Parse(string aJSON)
+        {
+            return JSONNode.Parse(aJSON);
+        }
+
+    }
+}
