@@ -335,7 +335,7 @@ public class GSM:MonoBehaviour
         // the home screen then.
         StartCoroutine(StartCoroutineFunction.playFunctionAfterTime(1f, () =>
         {
-            if (GameStatic.ins.currentScreen == TYPE_GAME_SCREEN.HOME_SCREEN)
+            if (GameStatic.ins.currentScreen == GameStatic.GAME_SCREEN.MAIN_MENU_SCREEN)
             {
                 bool isPopupShowed = GameStatic.ins.adsPopup.loadAds(null);
                 if (isPopupShowed)

@@ -105,7 +105,7 @@ public class GameResult : MonoBehaviour
 		// Speed is divided by 10 for display, so 15 shows as x1.5.
 		speedText.text = "Speed: x" + speed / 10.0f;
 
-		rankTextRunning.setSuffic("/" + CommonFunction.getNumberDot(totalRank));
+		rankTextRunning.setSuffic("/" + StringUtils.getNumberDot(totalRank));
 		// The rank counts from lastRank to currentRank over half a second, and after it a result
 		// of two or more stars calls RandomShow on the rating popup.
 		rankTextRunning.startRun(lastRank, currentRank, 0.5f, () =>
@@ -139,7 +139,7 @@ public class GameResult : MonoBehaviour
 
 		speedText.text = "Speed: x" + speed / 10.0f;
 
-		rankTextRunning.setSuffic("/" + CommonFunction.getNumberDot(totalRank));
+		rankTextRunning.setSuffic("/" + StringUtils.getNumberDot(totalRank));
 		rankTextRunning.startRun(lastRank, currentRank, 0.5f, () =>
 		{
 			if (numStar >= 2)

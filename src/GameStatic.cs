@@ -65,7 +65,7 @@ public class GameStatic : MonoBehaviour {
         // On the main menu, back quits.
         if (Input.GetKeyDown(KeyCode.Escape)) {
             if (currentScreen == GAME_SCREEN.GAME_SCREEN) {
-                if (gameController.gameState == GameController.GAME_STATE.MENU) {
+                if (gameController.gameState == GameController.GAME_STATE.PREPARING) {
                     mainUI.showMainMenu();
                 }
                 else if (gameController.gameState == GameController.GAME_STATE.GAME_OVER) {

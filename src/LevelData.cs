@@ -100,7 +100,7 @@ public class LevelData
 	            // Get Notes
 	            ArrayList notesList = new ArrayList ();
 	            JSONArray listOfNotes = track ["notes"].AsArray;
-	            foreach (var itemNode in listOfNotes) {
+	            foreach (JSONNode itemNode in listOfNotes) {
 	                // NOTE: arr1
 	                JSONArray levelOfNotes = itemNode.AsArray;
 	                ArrayList levelOfNotesList = new ArrayList ();

@@ -243,7 +243,7 @@ public class ListSongController : MonoBehaviour, IEnhancedScrollerDelegate
             }
             // Extra songs come after all SongData songs and never get a notice row; their name and
             // singer come from GameStatic's song info.
-            List<string> listSongs_extra = GameStatic.ins.getListSongsExtra();
+            List<string> listSongs_extra = new List<string>(GameStatic.ins.getListSongsExtra());
             foreach (string song_id in listSongs_extra)
             {
                 JSONClass songInfo = GameStatic.ins.getSongInfo(song_id);

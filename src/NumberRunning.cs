@@ -87,7 +87,7 @@ public class NumberRunning : MonoBehaviour {
 
 	private string getNumberStr(double number){
 		if (isDotFormat) {
-			return CommonFunction.getNumberDot (number);
+			return StringUtils.getNumberDot (number);
 		}
 
 		return number + "";

@@ -1,0 +1,94 @@
+// Stand-in for the GameSparks cloud backend (a game's server), living in this process. It
+// answers from what it was sent and the BACKEND_DATA seed: authentication, registration and the
+// game's events. Not the service's code.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using GameSparks.Core;
+
+namespace GameSparks.Platforms
+{
+    public static class Backend
+    {
+        static readonly Dictionary<string, string> players = new Dictionary<string, string>();
+        static GSData seed;
+
+        /// <summary>The BACKEND_DATA seed, read at first use.</summary>
+        public static GSData Seed
+        {
+            get
+            {
+                if (seed != null) return seed;
+                string path = Environment.GetEnvironmentVariable("BACKEND_DATA");
+                seed = new GSData(path != null && File.Exists(path) ? (IDictionary<string, object>)Json.Read(File.ReadAllText(path)) : new Dictionary<string, object>());
+                return seed;
+            }
+        }
+        public static void Reset() { seed = null; players.Clear(); }
+
+        public class Connection
+        {
+            readonly Action<string> send;
+            readonly string nonce = Guid.NewGuid().ToString("N");
+            bool signed;
+            string user;
+            internal Connection(Action<string> send) { this.send = send; Reply(new Dictionary<string, object> { { "@class", ".AuthenticatedConnectResponse" }, { "nonce", nonce } }); }
+
+            void Reply(Dictionary<string, object> msg) { send(Json.Write(msg)); }
+
+            public void Receive(string text)
+            {
+                var req = new GSData((IDictionary<string, object>)Json.Read(text));
+                string type = req.GetString("@class");
+                if (type == ".AuthenticatedConnectRequest")
+                {
+                    string secret = GameSparksSettings.Instance != null ? GameSparksSettings.Instance.apiSecret : string.Empty;
+                    signed = req.GetString("hmac") == GameSparksUtil.MakeHmac(nonce, secret);
+                    var r = new Dictionary<string, object> { { "@class", ".AuthenticatedConnectResponse" } };
+                    if (!signed) r["error"] = new Dictionary<string, object> { { "hmac", "INVALID" } };
+                    Reply(r);
+                    return;
+                }
+                var reply = new Dictionary<string, object> { { "@class", type.Replace("Request", "Response") }, { "requestId", req.GetString("requestId") } };
+                try
+                {
+                    if (!signed) throw new BackendError("connection", "NOT_AUTHENTICATED");
+                    string userName = req.GetString("userName");
+                    if (type == ".AuthenticationRequest")
+                    {
+                        if (!players.TryGetValue(userName ?? string.Empty, out var pw) || pw != req.GetString("password")) throw new BackendError("DETAILS", "UNRECOGNISED");
+                        Login(userName, reply);
+                    }
+                    else if (type == ".RegistrationRequest")
+                    {
+                        if (players.ContainsKey(userName)) throw new BackendError("USERNAME", "TAKEN");
+                        players[userName] = req.GetString("password");
+                        Login(userName, reply);
+                    }
+                    else
+                    {
+                        if (user == null) throw new BackendError("authentication", "NOT_AUTHORIZED");
+                        reply["scriptData"] = Events.Answer(user, req);
+                    }
+                }
+                catch (BackendError e) { reply["error"] = new Dictionary<string, object> { { e.Key, e.Message } }; }
+                Reply(reply);
+            }
+
+            void Login(string userName, Dictionary<string, object> reply)
+            {
+                user = userName;
+                reply["userId"] = "player-" + userName;
+                reply["scriptData"] = Events.LoginData(userName);
+            }
+        }
+
+        public static Connection Connect(Action<string> send) { return new Connection(send); }
+    }
+
+    public class BackendError : Exception
+    {
+        public string Key;
+        public BackendError(string key, string message) : base(message) { Key = key; }
+    }
+}

@@ -1,0 +1,47 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+
+public class PlayTests
+{
+    static Match LowestTile(string screen)
+    {
+        return Regex.Matches(screen, @"tile x=(\S+) y=(\S+) h=(\S+) notes=\d+ -").Cast<Match>()
+            .OrderBy(m => float.Parse(m.Groups[2].Value, System.Globalization.CultureInfo.InvariantCulture)).First();
+    }
+
+    [Fact]
+    public void TappingAFallingTilePlaysItsNoteAndScores()
+    {
+        using (var h = new Harness())
+        {
+            string screen = h.Run("send \"Row 0\" Play", "screen");
+            Assert.Contains("bottomInfo/nameSongBottom: Song: You Belong With Me", screen);
+            Assert.Contains("buttonStart/Text: Start", screen);
+            var tile = LowestTile(h.Run("send GameController startGame", "wait 1", "screen"));
+            float x = float.Parse(tile.Groups[1].Value), y = float.Parse(tile.Groups[2].Value);
+            string said = h.Run($"tap {x} {y + 0.5f}", "wait 0.1");
+            Assert.Contains("sound: 60", said);
+            Assert.Equal(1, GameController.THIS.score);
+        }
+    }
+
+    [Fact]
+    public void ATileReachingTheBottomEndsTheRunWithRevivalThenResult()
+    {
+        using (var h = new Harness())
+        {
+            string said = h.Run("send \"Row 0\" Play", "send GameController startGame", "wait 3", "screen");
+            Assert.Contains("sound: 21", said);
+            Assert.Contains("GameOver", said);
+            Assert.Contains("revivalDialog/dialogCurrentScoreText: Score: 0", said);
+            string result = h.Run("wait 21", "screen");
+            Assert.Contains("resultScreen/songNameText: You Belong With Me", result);
+            Assert.Contains("resultScreen/highScoreText: Best 0", result);
+            Assert.DoesNotContain("revivalDialog/", result);
+            h.Run("key Escape");
+            Assert.Equal(GameStatic.GAME_SCREEN.MAIN_MENU_SCREEN, GameStatic.ins.currentScreen);
+        }
+    }
+}
