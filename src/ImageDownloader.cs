@@ -232,6 +232,7 @@ public class ImageDownloader : MonoBehaviour
     public static bool writeText(string filePath, string text)
     {
         string fileName = Application.persistentDataPath + "/" + filePath;
+        Directory.CreateDirectory(Path.GetDirectoryName(fileName));
         File.WriteAllText(fileName, text);
         return true;
     }

@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using GameSparks.Core;
 
 namespace GameSparks.Platforms
@@ -24,7 +25,16 @@ namespace GameSparks.Platforms
                 return seed;
             }
         }
-        public static void Reset() { seed = null; players.Clear(); }
+        static readonly List<Connection> connections = new List<Connection>();
+
+        public static void Reset() { seed = null; players.Clear(); connections.Clear(); Events.Reset(); }
+
+        /// <summary>Pushes a script message (its extCode names the listener) to every connection.</summary>
+        public static void SendScriptMessage(string extCode, Dictionary<string, object> data)
+        {
+            foreach (var c in connections)
+                c.Reply(new Dictionary<string, object> { { "@class", ".ScriptMessage" }, { "extCode", extCode }, { "data", data } });
+        }
 
         public class Connection
         {
@@ -34,7 +44,7 @@ namespace GameSparks.Platforms
             string user;
             internal Connection(Action<string> send) { this.send = send; Reply(new Dictionary<string, object> { { "@class", ".AuthenticatedConnectResponse" }, { "nonce", nonce } }); }
 
-            void Reply(Dictionary<string, object> msg) { send(Json.Write(msg)); }
+            internal void Reply(Dictionary<string, object> msg) { send(Json.Write(msg)); }
 
             public void Receive(string text)
             {
@@ -65,11 +75,16 @@ namespace GameSparks.Platforms
                         players[userName] = req.GetString("password");
                         Login(userName, reply);
                     }
-                    else
+                    else if (user == null) throw new BackendError("authentication", "NOT_AUTHORIZED");
+                    else if (type == ".LeaderboardDataRequest" || type == ".AroundMeLeaderboardRequest")
                     {
-                        if (user == null) throw new BackendError("authentication", "NOT_AUTHORIZED");
-                        reply["scriptData"] = Events.Answer(user, req);
+                        var rows = Events.Leaderboard().Cast<object>().ToList();
+                        reply["leaderboardShortCode"] = req.GetString("leaderboardShortCode");
+                        reply["data"] = rows.Take((int)(req.GetNumber("entryCount") ?? rows.Count)).ToList();
+                        reply["first"] = rows.Take((int)(req.GetNumber("includeFirst") ?? 0)).ToList();
+                        reply["last"] = rows.Skip(System.Math.Max(0, rows.Count - (int)(req.GetNumber("includeLast") ?? 0))).ToList();
                     }
+                    else reply["scriptData"] = Events.Answer(user, req);
                 }
                 catch (BackendError e) { reply["error"] = new Dictionary<string, object> { { e.Key, e.Message } }; }
                 Reply(reply);
@@ -83,7 +98,12 @@ namespace GameSparks.Platforms
             }
         }
 
-        public static Connection Connect(Action<string> send) { return new Connection(send); }
+        public static Connection Connect(Action<string> send)
+        {
+            var c = new Connection(send);
+            connections.Add(c);
+            return c;
+        }
     }
 
     public class BackendError : Exception

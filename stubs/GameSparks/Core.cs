@@ -93,7 +93,9 @@ namespace GameSparks.Core
                     var a = new JsonArray();
                     foreach (var x in e) a.Add(To(x));
                     return a;
-                default: return JsonValue.Create(Convert.ToDouble(v) == Math.Floor(Convert.ToDouble(v)) && !(v is float || v is double) ? (JsonNode)JsonValue.Create(Convert.ToInt64(v)) : JsonValue.Create(Convert.ToDouble(v)));
+                case float _:
+                case double _: return JsonValue.Create(Convert.ToDouble(v));
+                default: return JsonValue.Create(Convert.ToInt64(v));
             }
         }
     }
