@@ -31,9 +31,14 @@ namespace GameSparks.Core
         internal static void Initialise(PlatformBase p)
         {
             platform = p;
+            pending.Clear();
+            Available = false;
+            if (timer != null) timer.Stop();
+            if (socket != null) socket.Close();
             timer = p.GetTimer();
             timer.Initialize(100, CheckTimeouts);
-            socket = p.GetSocket("ws://backend.local/" + GameSparksSettings.Instance?.apiKey, OnMessage, () => Available = false, () => { }, e => Debug.Log("GS error " + e));
+            IGameSparksWebSocket opened = null;
+            opened = socket = p.GetSocket("ws://backend.local/" + GameSparksSettings.Instance?.apiKey, OnMessage, () => { if (socket == opened) Available = false; }, () => { }, e => Debug.Log("GS error " + e));
             socket.Open();
         }
 
@@ -122,7 +127,7 @@ namespace GameSparks.Platforms
         {
             pump = () => { while (inbox.Count > 0) inbox.Dequeue()(); };
             Engine.Updaters += pump;
-            connection = Backend.Connect(text => inbox.Enqueue(() => received(text)));
+            connection = Backend.Connect(text => inbox.Enqueue(() => received(text)), Close);
             inbox.Enqueue(() => opened());
         }
         public void Close() { Engine.Updaters -= pump; connection = null; closed(); }

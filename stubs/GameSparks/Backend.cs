@@ -27,7 +27,12 @@ namespace GameSparks.Platforms
         }
         static readonly List<Connection> connections = new List<Connection>();
 
-        public static void Reset() { seed = null; players.Clear(); connections.Clear(); Events.Reset(); }
+        /// <summary>A new server: the seed is read again, and open connections are dropped.</summary>
+        public static void Reset()
+        {
+            foreach (var c in connections) c.closed();
+            seed = null; players.Clear(); connections.Clear(); Events.Reset();
+        }
 
         /// <summary>Pushes a script message (its extCode names the listener) to every connection.</summary>
         public static void SendScriptMessage(string extCode, Dictionary<string, object> data)
@@ -39,10 +44,11 @@ namespace GameSparks.Platforms
         public class Connection
         {
             readonly Action<string> send;
+            internal readonly Action closed;
             readonly string nonce = Guid.NewGuid().ToString("N");
             bool signed;
             string user;
-            internal Connection(Action<string> send) { this.send = send; Reply(new Dictionary<string, object> { { "@class", ".AuthenticatedConnectResponse" }, { "nonce", nonce } }); }
+            internal Connection(Action<string> send, Action closed) { this.send = send; this.closed = closed; Reply(new Dictionary<string, object> { { "@class", ".AuthenticatedConnectResponse" }, { "nonce", nonce } }); }
 
             internal void Reply(Dictionary<string, object> msg) { send(Json.Write(msg)); }
 
@@ -98,9 +104,9 @@ namespace GameSparks.Platforms
             }
         }
 
-        public static Connection Connect(Action<string> send)
+        public static Connection Connect(Action<string> send, Action closed)
         {
-            var c = new Connection(send);
+            var c = new Connection(send, closed);
             connections.Add(c);
             return c;
         }

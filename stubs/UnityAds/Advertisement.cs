@@ -12,10 +12,10 @@ namespace UnityEngine.Advertisements
         public static bool isInitialized { get { return true; } }
         public static bool IsReady() { return true; }
         public static bool IsReady(string placementId) { return true; }
-        public static void Show() { Console.WriteLine("ad: video shown"); }
+        public static void Show() { Console.WriteLine("ad: unity video shown"); }
         public static void Show(string placementId, ShowOptions options)
         {
-            Console.WriteLine(placementId == "rewardedVideo" ? "ad: rewarded video finished" : "ad: video shown");
+            Console.WriteLine(placementId == "rewardedVideo" ? "ad: rewarded video finished" : "ad: unity video shown");
             options?.resultCallback?.Invoke(ShowResult.Finished);
         }
     }
