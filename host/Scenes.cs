@@ -201,13 +201,16 @@ public static class Scenes
         mainUI.tabFavoriteSongs.text.text = "Favorites";
         foreach (var tab in new[] { mainUI.tabAllSongs, mainUI.tabFavoriteSongs }) Label(tab.objActive.transform, "selected");
 
-        // The game world: the camera is 10 wide units by the screen's aspect, four lanes, the
-        // top and bottom lines, the tile container, and the tiles as prefabs.
+        // The game world: four lanes, the top and bottom lines (the camera's edges), the tile
+        // container, and the tiles as prefabs.
         float[] lanes = { -2.34f, -0.78f, 0.78f, 2.34f };
-        for (int i = 0; i < 4; i++) gc.defaulBoxPos[i].localPosition = new Vector3(lanes[i], 6, 1);
+        // The lanes' first tile places are in the tile container, so a revival puts the lowest
+        // untouched tile back there.
+        gc.boxsContainer.transform.SetParent(null);
+        gc.defaulBoxPos[0].parent.SetParent(gc.boxsContainer.transform, false);
+        for (int i = 0; i < 4; i++) gc.defaulBoxPos[i].localPosition = new Vector3(lanes[i], 2, 1);
         gc.topTransform.localPosition = new Vector3(0, 5, 0);
         gc.bottom1Transform.localPosition = new Vector3(0, -5, 0);
-        gc.boxsContainer.transform.SetParent(null);
         gc.boxSquarePrefab = Tile("BoxSquare");
         gc.boxSquareLongPrefab = Tile("BoxSquareLong");
         gc.boxSquareBonusPrefab = Tile("BoxSquareBonus");

@@ -173,6 +173,7 @@ public class GameResult : MonoBehaviour
 	{
 		AdsManager.ins.ShowRewardedAd(()=>
 		{
+			hideRevivalDialog();
 			GameStatic.ins.gameController.revival();
 		}, ()=>
 		{

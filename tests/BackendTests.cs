@@ -112,8 +112,7 @@ public class BackendTests
             Assert.Equal("Ann", Events.Player("1234")["displayName"]);
             Assert.Equal(4L, Events.Player("1234")["level"]);
             Assert.Single(Events.Logs["log_use_coin"]);
-            File.WriteAllText(GSM.downloadList[GSM.downloadList.Count - 1].url.Substring(7), "{}");
-            Assert.Single(GSM.downloadList.FindAll(w => w.url.EndsWith("extra.json")));
+            Assert.Contains("Song One", File.ReadAllText(Path.Combine(h.Data, "extra_song-one.json")));
         }
     }
 

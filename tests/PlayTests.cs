@@ -19,7 +19,7 @@ public class PlayTests
             string screen = h.Run("send \"Row 0\" Play", "screen");
             Assert.Contains("bottomInfo/nameSongBottom: Song: You Belong With Me", screen);
             Assert.Contains("buttonStart/Text: Start", screen);
-            var tile = LowestTile(h.Run("send GameController startGame", "wait 1", "screen"));
+            var tile = LowestTile(h.Run("send GameController startGame", "wait 0.3", "screen"));
             float x = float.Parse(tile.Groups[1].Value), y = float.Parse(tile.Groups[2].Value);
             string said = h.Run($"tap {x} {y + 0.5f}", "wait 0.1");
             Assert.Contains("sound: 60", said);

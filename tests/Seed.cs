@@ -11,6 +11,7 @@ public static class Seed
         string png = Path.Combine(dir, "ad.png");
         File.WriteAllBytes(png, new UnityEngine.Texture2D(4, 4).EncodeToPNG());
         string level = File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "Resources/Level/taylor-swift_love-story.json")).Replace("Love Story", "Song One");
+        File.WriteAllText(Path.Combine(dir, "extra.json"), level);
         return "{\"config\": {\"app_version_info\": [{\"app_id\": \"com.example.musicgame\", \"app_version\": 25, \"message\": \"Version 25 is out\"}]},"
             + "\"list_ads\": [{\"id\": 1, \"img_url\": \"file://" + png + "\", \"image_id\": \"ad1\", \"name\": \"Other game\", \"description\": \"A fun game\", \"url\": \"https://example.com/app\", \"version\": 1}],"
             + "\"list_song_version\": 2, \"banned\": [\"" + banned + "\"],"
