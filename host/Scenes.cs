@@ -196,6 +196,7 @@ public static class Scenes
         gs.toastPool.SetActive(false);
         Label(gs.toastPool.transform, string.Empty);
         mainUI.gameResult = result;
+        mainUI.unlockSongUI.unlockButton.SetActive(false);
         mainUI.listSongController = list;
         mainUI.tabAllSongs.text.text = "All songs";
         mainUI.tabFavoriteSongs.text.text = "Favorites";

@@ -458,7 +458,7 @@ namespace UnityEngine
             roots.Clear();
             Input.NextFrame();
             Input.NextFrame();
-            Time.timeScale = 1;
+            Time.Restart();
             Application.quitRequested = false;
             PlayerPrefs.Reload();
         }

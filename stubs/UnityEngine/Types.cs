@@ -111,6 +111,7 @@ namespace UnityEngine
         static float levelStart;
         internal static void Advance() { frameCount++; time += deltaTime; unscaledTime += Step; }
         internal static void LevelLoaded() { levelStart = time; }
+        internal static void Restart() { time = unscaledTime = levelStart = 0; frameCount = 0; timeScale = 1; }
     }
 
     public enum KeyCode { None, Escape, C, P, Space, Return, Backspace, A, B, D, E, F, G, H, I, J, K, L, M, N, O, Q, R, S, T, U, V, W, X, Y, Z }
