@@ -75,6 +75,7 @@ namespace EnhancedUI.EnhancedScroller
                 cell.gameObject.SetActive(true);
                 cells.Add(cell);
             }
+            if (count > CellsInView) GetScrollRect().SetPosition(1 - (float)start / (count - CellsInView));
         }
     }
 }

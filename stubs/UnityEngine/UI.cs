@@ -102,6 +102,8 @@ namespace UnityEngine.UI
         public RectTransform content;
         public bool vertical = true, horizontal;
         float pos = 1;
+        /// <summary>Moves the content without telling the listeners (as the scroller does when it jumps).</summary>
+        internal void SetPosition(float value) { pos = value; }
         public float verticalNormalizedPosition
         {
             get { return pos; }
