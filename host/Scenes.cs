@@ -241,6 +241,10 @@ public static class Scenes
         tutorial.gameObject.SetActive(false);
         var songDisc = (SongDiscAvatar)singletons[typeof(SongDiscAvatar)];
         songDisc.listId = new string[0];
+        var network = (NetworkConnectionStatus)singletons[typeof(NetworkConnectionStatus)];
+        network.checkNetworkURL = "https://www.google.com";
+        network.checkNetworkTime = 5;
+        network.checkNetworkCount = 3;
     }
 
     static Component NewObject(Type t)

@@ -51,7 +51,11 @@ public class Harness : IDisposable
         Engine.Reset();
         Console.SetOut(output);
         HostProgram.Start();
+        Started = output.ToString();
     }
+
+    /// <summary>What the game printed while it started.</summary>
+    public readonly string Started;
 
     /// <summary>Plays the commands and returns what they printed.</summary>
     public string Run(params string[] commands)

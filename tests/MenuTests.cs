@@ -14,6 +14,7 @@ public class MenuTests
             Assert.Contains("Row 0/playButton/Text: Play", screen);
             Assert.Contains("Row 1/Text: Get 2 stars", screen);
             Assert.Contains("Row 2/unlockButton/numAdsRemainText: x1", screen);
+            Assert.Contains("ad: banner shown", h.Started);
             Assert.Equal(1, PlayerPrefs.GetInt("number_time_play_game"));
             Assert.Equal(13, PlayerPrefs.GetInt("setup_song_data_version"));
         }
