@@ -33,9 +33,12 @@ public class GameTests
             Assert.Contains("numStar3/Text: ***", h.Screen());
             Assert.InRange(GameController.THIS.score, 10, 11);
             Assert.Equal(11f, GameController.THIS.boxSpeed);
+            Assert.Equal("spriteBackgrounds3", GameController.THIS.imageBackground.sprite.name);
             said = h.Run("wait 0.5", "screen");
             Assert.Contains("numRoundText: Bonus Time", said);
             Assert.Contains("startTimeCountDown/text: 3", said);
+            for (int i = 0; i < 150 && !said.Contains("numRoundText: Round 2"); i++) said = h.Run("wait 0.1", "screen");
+            Assert.Contains("numRoundText: Round 2", said);
         }
     }
 

@@ -147,7 +147,6 @@ namespace GameSparks.Api.Messages
         protected GSData response;
         protected GSMessage(GSData data) { response = data; }
         public GSData ScriptData { get { return response.GetGSData("data"); } }
-        public string ExtCode { get { return response.GetString("extCode"); } }
         public abstract void NotifyListeners();
 
         /// <summary>Builds the message its class and extCode name, and tells its listeners.</summary>
@@ -179,14 +178,10 @@ namespace GameSparks.Api.Responses
     public class LeaderboardDataResponse : GSTypedResponse
     {
         public LeaderboardDataResponse(GSData data) : base(data) { }
-        public GSEnumerable<_LeaderboardData> Data { get { return new GSEnumerable<_LeaderboardData>(response.GetObjectList("data"), d => new _LeaderboardData(d)); } }
         public class _LeaderboardData
         {
             protected GSData response;
             public _LeaderboardData(GSData data) { response = data; }
-            public string UserName { get { return response.GetString("userName"); } }
-            public string UserId { get { return response.GetString("userId"); } }
-            public long? Rank { get { return response.GetNumber("rank"); } }
         }
     }
     public class AroundMeLeaderboardResponse : LeaderboardDataResponse { public AroundMeLeaderboardResponse(GSData data) : base(data) { } }

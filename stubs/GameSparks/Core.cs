@@ -25,7 +25,6 @@ namespace GameSparks.Core
         public string GetString(string key) { var v = Get(key); return v == null ? null : Convert.ToString(v, System.Globalization.CultureInfo.InvariantCulture); }
         public long? GetNumber(string key) { var v = Get(key); return v is IConvertible && !(v is string) ? Convert.ToInt64(v) : (long?)null; }
         public int? GetInt(string key) { var n = GetNumber(key); return n.HasValue ? (int)n.Value : (int?)null; }
-        public double? GetDouble(string key) { var v = Get(key); return v is IConvertible && !(v is string) ? Convert.ToDouble(v) : (double?)null; }
         public bool? GetBoolean(string key) { return Get(key) as bool?; }
         public GSData GetGSData(string key) { var v = Get(key); return v as GSData ?? (v is IDictionary<string, object> d ? new GSData(d) : null); }
         public List<GSData> GetGSDataList(string key) { return GetObjectList(key); }
@@ -39,7 +38,6 @@ namespace GameSparks.Core
     public class GSObject : GSData
     {
         public GSObject(IDictionary<string, object> data) : base(data) { }
-        public string Type { get { return GetString("@class"); } }
     }
 
     public class GSRequestData : GSData

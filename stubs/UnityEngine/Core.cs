@@ -31,7 +31,6 @@ namespace UnityEngine
             else if (o is Component c) c.DestroyComponent();
             else if (!ReferenceEquals(o, null)) o.destroyed = true;
         }
-        public static void Destroy(Object o, float t) { Destroy(o); }
         public static void DontDestroyOnLoad(Object o)
         {
             GameObject go = o as GameObject ?? (o as Component)?.gameObject;
@@ -39,12 +38,6 @@ namespace UnityEngine
         }
         public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, null); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Engine.Clone(original, parent); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            T o = (T)Engine.Clone(original, null);
-            ((o as GameObject)?.transform ?? (o as Component).transform).position = position;
-            return o;
-        }
     }
 
     public sealed class GameObject : Object
@@ -93,10 +86,6 @@ namespace UnityEngine
         {
             foreach (var go in Engine.Tree(this)) { if (!go.activeInHierarchy && go != this) continue; var c = go.GetComponent<T>(); if (c != null) return c; }
             return default(T);
-        }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-        {
-            return Engine.Tree(this).Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToArray();
         }
 
         public void SendMessage(string methodName, object value = null)
@@ -152,7 +141,6 @@ namespace UnityEngine
         public T GetComponent<T>() { return go.GetComponent<T>(); }
         public Component GetComponent(Type t) { return go.GetComponent(t); }
         public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
         public void SendMessage(string methodName, object value = null) { go.SendMessage(methodName, value); }
         internal virtual void DestroyComponent()
         {
@@ -179,7 +167,6 @@ namespace UnityEngine
                 }
             }
         }
-        public bool isActiveAndEnabled { get { return isEnabled && go.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
@@ -196,7 +183,6 @@ namespace UnityEngine
         }
         public void StopCoroutine(Coroutine co) { if (co != null) { co.done = true; routines.Remove(co); } }
         public void StopAllCoroutines() { foreach (var c in routines) c.done = true; routines.Clear(); }
-        public static void print(object o) { Debug.Log(o); }
     }
 
     public class Transform : Component, IEnumerable
@@ -209,8 +195,6 @@ namespace UnityEngine
 
         public Transform parent { get { return parentT; } set { SetParent(value); } }
         public Transform root { get { var t = this; while (t.parentT != null) t = t.parentT; return t; } }
-        public int childCount { get { return children.Count; } }
-        public Transform GetChild(int i) { return children[i]; }
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
         public void SetParent(Transform p) { SetParent(p, true); }
@@ -248,9 +232,7 @@ namespace UnityEngine
         {
             get { return parentT == null ? localScale : Vector3.Scale(parentT.lossyScale, localScale); }
         }
-        public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
         public Vector3 localEulerAngles { get { return localRotation.euler; } set { localRotation = Quaternion.Euler(value); } }
-        public Vector3 eulerAngles { get { return localEulerAngles; } set { localEulerAngles = value; } }
 
         public Transform Find(string path)
         {
@@ -267,12 +249,10 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         public Vector2 sizeDelta = new Vector2(100, 100);
-        public Vector2 anchoredPosition { get { return localPosition; } set { localPosition = value; } }
         public Rect rect { get { return new Rect(-sizeDelta.x / 2, -sizeDelta.y / 2, sizeDelta.x, sizeDelta.y); } }
     }
 
     public class YieldInstruction { }
-    public class CustomYieldInstruction : YieldInstruction { public virtual bool keepWaiting { get { return false; } } }
     public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
     public sealed class WaitForFixedUpdate : YieldInstruction { }
@@ -295,7 +275,6 @@ namespace UnityEngine
                 case Coroutine c: return !c.done;
                 case WWW w: return !w.isDone;
                 case AsyncOperation a: return !a.isDone;
-                case CustomYieldInstruction cy: return cy.keepWaiting;
                 default: return false;
             }
         }

@@ -69,12 +69,12 @@ namespace UnityEngine
         }
     }
 
-    public class Renderer : Component { public bool enabled = true; public int sortingOrder; }
+    public class Renderer : Component { public bool enabled = true; }
     public class SpriteRenderer : Renderer { public Sprite sprite; public Color color = Color.white; }
     public class GUIText : Behaviour { public string text; public Color color; }
     public class Collider2D : Behaviour { }
-    public class BoxCollider2D : Collider2D { public Vector2 size, offset; }
-    public struct RaycastHit2D { public Vector2 point; public Collider2D collider; }
+    public class BoxCollider2D : Collider2D { }
+    public struct RaycastHit2D { public Vector2 point; }
 
     public class ParticleSystem : Component
     {
@@ -92,11 +92,10 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1, pitch = 1;
-        public bool loop, mute, isPlaying;
+        public bool isPlaying;
         public Audio.AudioMixerGroup outputAudioMixerGroup;
         public void Play() { isPlaying = true; Console.WriteLine("sound: " + (clip != null ? clip.name : "none")); }
         public void Stop() { isPlaying = false; }
-        public void Pause() { isPlaying = false; }
         public void PlayOneShot(AudioClip c) { Console.WriteLine("sound: " + (c != null ? c.name : "none")); }
         public void PlayOneShot(AudioClip c, float volumeScale) { PlayOneShot(c); }
     }
@@ -140,7 +139,6 @@ namespace UnityEngine
         public string url, error;
         public byte[] bytes;
         public bool isDone = true;
-        public float progress = 1;
         public WWW(string url)
         {
             this.url = url;

@@ -12,8 +12,6 @@ namespace UnityEngine
     {
         public float x, y;
         public Vector2(float x, float y) { this.x = x; this.y = y; }
-        public static Vector2 zero { get { return new Vector2(0, 0); } }
-        public static Vector2 one { get { return new Vector2(1, 1); } }
         public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
         public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
         public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
@@ -94,7 +92,6 @@ namespace UnityEngine
         public static void InitState(int seed) { rng = new System.Random(seed); }
         public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
         public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
-        public static float value { get { return (float)rng.NextDouble(); } }
     }
 
     public static class Time
@@ -107,11 +104,10 @@ namespace UnityEngine
         public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup { get { return unscaledTime; } }
         public static float timeSinceLevelLoad { get { return time - levelStart; } }
-        public static int frameCount { get; private set; }
         static float levelStart;
-        internal static void Advance() { frameCount++; time += deltaTime; unscaledTime += Step; }
+        internal static void Advance() { time += deltaTime; unscaledTime += Step; }
         internal static void LevelLoaded() { levelStart = time; }
-        internal static void Restart() { time = unscaledTime = levelStart = 0; frameCount = 0; timeScale = 1; }
+        internal static void Restart() { time = unscaledTime = levelStart = 0; timeScale = 1; }
     }
 
     public enum KeyCode { None, Escape, C, P, Space, Return, Backspace, A, B, D, E, F, G, H, I, J, K, L, M, N, O, Q, R, S, T, U, V, W, X, Y, Z }
@@ -266,7 +262,6 @@ namespace UnityEngine
     }
 
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string h) { } }
     [AttributeUsage(AttributeTargets.Class)]
     public class CreateAssetMenuAttribute : Attribute { public string fileName, menuName; public int order; }
 }

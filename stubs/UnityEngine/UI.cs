@@ -52,7 +52,7 @@ namespace UnityEngine.UI
     public class Image : MaskableGraphic { public Sprite sprite; public float fillAmount = 1; }
     public class RawImage : MaskableGraphic { public Texture texture; }
 
-    public class Selectable : Behaviour { public bool interactable = true; }
+    public class Selectable : Behaviour { }
 
     public class Button : Selectable
     {
@@ -72,9 +72,8 @@ namespace UnityEngine.UI
     {
         public class SliderEvent : UnityEvent<float> { }
         public SliderEvent onValueChanged = new SliderEvent();
-        public float minValue = 0, maxValue = 1;
         float v;
-        public float value { get { return v; } set { value = Math.Max(minValue, Math.Min(maxValue, value)); if (v == value) return; v = value; onValueChanged.Invoke(value); } }
+        public float value { get { return v; } set { value = Mathf.Clamp01(value); if (v == value) return; v = value; onValueChanged.Invoke(value); } }
     }
 
     public class Scrollbar : Selectable
@@ -93,14 +92,13 @@ namespace UnityEngine.UI
         public string text { get { return t; } set { value = value ?? string.Empty; if (t == value) return; t = value; onValueChanged.Invoke(value); } }
     }
 
-    public class GridLayoutGroup : Behaviour { public Vector2 cellSize, spacing; }
+    public class GridLayoutGroup : Behaviour { }
 
     public class ScrollRect : Behaviour
     {
         public class ScrollRectEvent : UnityEvent<Vector2> { }
         public ScrollRectEvent onValueChanged = new ScrollRectEvent();
-        public RectTransform content;
-        public bool vertical = true, horizontal;
+        public bool vertical = true;
         float pos = 1;
         /// <summary>Moves the content without telling the listeners (as the scroller does when it jumps).</summary>
         internal void SetPosition(float value) { pos = value; }
