@@ -107,7 +107,8 @@ namespace UnityEngine
             foreach (var go in Engine.AllObjects())
             {
                 if (!go.activeInHierarchy) continue;
-                if (name.Contains("/") ? Engine.PathOf(go).EndsWith(name.TrimStart('/')) : go.name == name) return go;
+                string path = Engine.PathOf(go);
+                if (name.Contains("/") ? path == name.TrimStart('/') || path.EndsWith("/" + name) : go.name == name) return go;
             }
             return null;
         }
@@ -119,9 +120,9 @@ namespace UnityEngine
         internal void DestroyTree()
         {
             if (destroyed) return;
+            if (activeInHierarchy) Engine.Sleep(this);
             foreach (var go in Engine.Tree(this).Reverse().ToList())
             {
-                if (go.activeInHierarchy && go.awoken) Engine.Sleep(go);
                 foreach (var c in go.components.ToList()) c.DestroyComponent();
                 go.destroyed = true;
                 Engine.roots.Remove(go);
@@ -260,9 +261,10 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal bool done;
+        internal readonly int bornFrame = Engine.frame;
+        internal object waitFor;
         readonly MonoBehaviour owner;
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-        object waitFor;
         float waitUntil;
         internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; stack.Push(routine); }
 
@@ -303,6 +305,7 @@ namespace UnityEngine
     {
         internal static List<GameObject> roots = new List<GameObject>();
         internal static bool building;
+        internal static int frame;
         public static event Action Updaters;
         static readonly Dictionary<Type, Dictionary<string, MethodInfo>> methods = new Dictionary<Type, Dictionary<string, MethodInfo>>();
 
@@ -387,9 +390,18 @@ namespace UnityEngine
             Call(mb, "Awake");
             if (mb.isEnabled && !mb.destroyed && mb.gameObject.activeInHierarchy) Call(mb, "OnEnable");
         }
+        /// <summary>The objects that go inactive with root: it and its active descendants.</summary>
+        static IEnumerable<GameObject> ActiveTree(GameObject root)
+        {
+            yield return root;
+            foreach (var c in root.transform.children.ToList())
+                if (c.gameObject.active)
+                    foreach (var g in ActiveTree(c.gameObject)) yield return g;
+        }
+
         internal static void Sleep(GameObject root)
         {
-            foreach (var g in Tree(root).ToList())
+            foreach (var g in ActiveTree(root).ToList())
                 foreach (var mb in g.components.OfType<MonoBehaviour>().ToList())
                 {
                     mb.StopAllCoroutines();
@@ -406,6 +418,7 @@ namespace UnityEngine
         public static void Frame()
         {
             Time.Advance();
+            frame++;
             var behaviours = AllObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
             foreach (var mb in behaviours)
                 if (!mb.started && mb.awoken && mb.isEnabled && !mb.destroyed && mb.gameObject.activeInHierarchy) { mb.started = true; Call(mb, "Start"); }
@@ -413,7 +426,8 @@ namespace UnityEngine
                 if (mb.started && mb.isEnabled && !mb.destroyed && mb.gameObject.activeInHierarchy) Call(mb, "Update");
             foreach (var mb in behaviours)
                 foreach (var co in mb.routines.ToList())
-                    if (!mb.destroyed) Guard(co.Step);
+                    // A routine started this frame goes on next frame, unless it waits for this frame's end.
+                    if (!mb.destroyed && (co.bornFrame != frame || co.waitFor is WaitForEndOfFrame)) Guard(co.Step);
             if (Updaters != null) foreach (Action u in Updaters.GetInvocationList()) Guard(u);
             Input.NextFrame();
         }
