@@ -11,11 +11,11 @@ using Xunit;
 
 public class BackendTests
 {
-    static Harness LoggedIn(string banned = "")
+    static Harness LoggedIn(string banned = "", string prefs = Seed.Prefs)
     {
         string dir = Path.Combine(Path.GetTempPath(), "seed-" + System.Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(dir);
-        var h = new Harness(Seed.Prefs, Seed.Backend(dir, banned));
+        var h = new Harness(prefs, Seed.Backend(dir, banned));
         h.Run("wait 2");
         return h;
     }
@@ -23,9 +23,13 @@ public class BackendTests
     [Fact]
     public void LoginRegistersSavesConfigAndShowsUpdateAdAndNewSongs()
     {
-        using (var h = LoggedIn())
+        string purchase = "[{\\\"pack_id\\\": \\\"p1\\\", \\\"coin_add\\\": 5, \\\"player_coin\\\": 9, \\\"transaction_id\\\": \\\"t1\\\"}]";
+        using (var h = LoggedIn("", "{\"number_time_play_game\": 10000, \"log_buy_coin_data\": \"" + purchase + "\"}"))
         {
             Assert.True(GSM.isLogin);
+            Assert.Equal(5L, ((Dictionary<string, object>)Events.Logs["log_buy_coin"][0])["coin_add"]);
+            Assert.Equal(0, GameStatic.getLogBuyCoinData().Count);
+            Assert.NotNull(GameStatic.ins.adsPopup.imgAds.sprite);
             Assert.Contains("app_version_info", PlayerPrefs.GetString("game_config"));
             Assert.Equal("extra_song-one", PlayerPrefs.GetString("list_song_extra_id"));
             string screen = h.Screen();

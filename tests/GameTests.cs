@@ -177,6 +177,7 @@ public class GameTests
             Assert.Contains("open url: " + GameConfig.DEV_URL, h.Run("send MainUI OpenDevSite"));
             Assert.Contains("open url: google.com", h.Run("send MainUI contactSupport"));
             GameStatic.openStore();
+            Assert.Contains("open url: " + GameConfig.GAME_URL, h.Run());
             Assert.Contains("quit", h.Run("send MainUI quitGame"));
         }
     }

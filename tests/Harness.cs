@@ -51,18 +51,19 @@ public class Harness : IDisposable
         Engine.Reset();
         Console.SetOut(output);
         HostProgram.Start();
-        Started = output.ToString();
+        Started = Run();
     }
 
     /// <summary>What the game printed while it started.</summary>
     public readonly string Started;
 
-    /// <summary>Plays the commands and returns what they printed.</summary>
+    /// <summary>Plays the commands and returns what was printed since the last call.</summary>
     public string Run(params string[] commands)
     {
-        output.GetStringBuilder().Clear();
         foreach (var c in commands) HostProgram.Run(c);
-        return output.ToString();
+        string said = output.ToString();
+        output.GetStringBuilder().Clear();
+        return said;
     }
 
     public string Screen() { return Run("screen"); }

@@ -46,17 +46,9 @@ public class HelperTests
             Assert.Equal(4f, again[1].y);
             Rect rect = AppUtil.GetRect(GameStatic.ins.mainUI.scoreText.gameObject);
             Assert.Equal(540f, rect.x);
-            Assert.Contains("analytics: level_done", Capture(h, () => AppUtil.SendAnalyticsEvent("level_done")));
+            AppUtil.SendAnalyticsEvent("level_done");
+            Assert.Contains("analytics: level_done", h.Run());
         }
-    }
-
-    static string Capture(Harness h, System.Action a)
-    {
-        var writer = new StringWriter();
-        var old = System.Console.Out;
-        System.Console.SetOut(writer);
-        try { a(); } finally { System.Console.SetOut(old); }
-        return writer.ToString();
     }
 
     [Fact]
@@ -85,8 +77,10 @@ public class HelperTests
             colors.boxColors = Enumerable.Range(0, 14).Select(i => new Color(i, 0, 0)).ToArray();
             Assert.Equal(5f, colors.getBoxColor(7).r);
             Assert.Equal(13f, colors.getBoxColor(100).r);
-            Assert.Contains("sound: boxTrigger5", Capture(h, () => GameSounds.ins.playBoxTriggerSound(0)));
-            Assert.Contains("sound: boxTrigger12", Capture(h, () => GameSounds.ins.playBoxTriggerSound(150)));
+            GameSounds.ins.playBoxTriggerSound(0);
+            Assert.Contains("sound: boxTrigger5", h.Run());
+            GameSounds.ins.playBoxTriggerSound(150);
+            Assert.Contains("sound: boxTrigger12", h.Run());
             Assert.Equal("1,234,567", StringUtils.getNumberDot(1234567));
             Assert.Equal("0", StringUtils.getNumberDot(0));
 
