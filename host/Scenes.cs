@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using EnhancedUI.EnhancedScroller;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -17,7 +16,6 @@ public static class Scenes
         { "Stars", 3 }, { "backgroundColor", 2 }, { "headerColor", 2 }, { "effectStar", 3 }, { "defaulBoxPos", 4 },
         { "spriteBackgrounds", 4 }, { "ListNotesAudio", 88 }, { "boxTrigger", 13 }, { "starResult", 3 },
         { "ballsSprite", 10 }, { "ballsColor", 10 }, { "sprites", 3 }, { "listAvatar", 1 }, { "boxColors", 14 },
-        { "tranlateText", 0 },
     };
     // Where a filled field's object goes: inside the object of another field of the same script.
     static readonly Dictionary<string, string> inside = new Dictionary<string, string>
@@ -33,7 +31,6 @@ public static class Scenes
         { "soundSettingText", "mainMenu" }, { "removeAdsButton", "mainMenu" }, { "unlockSongUI", "unlockSongScreen" },
         { "imgAds", "container" }, { "nameAds", "container" }, { "desAds", "container" }, { "messageTxt", "container" },
         { "status", "panel" }, { "btnYes", "panel" }, { "btnNo", "panel" }, { "priceText", "priceObj" },
-        { "songPrefab", "" }, { "textNoticeSongPrefab", "" },
     };
     static readonly string[] hidden =
     {
@@ -57,9 +54,9 @@ public static class Scenes
         Make<LoadingScreen>(null);
     }
 
-    static T Make<T>(Transform parent, string name = null) where T : Component
+    static T Make<T>(Transform parent) where T : Component
     {
-        var go = new GameObject(name ?? typeof(T).Name);
+        var go = new GameObject(typeof(T).Name);
         if (parent != null) go.transform.SetParent(parent, false);
         var c = go.AddComponent<T>();
         singletons[typeof(T)] = c;
@@ -227,7 +224,7 @@ public static class Scenes
         list.songPrefab = Prefab<SongUI>("SongRow");
         Label(list.songPrefab.favoriteStar.objActive.transform, "favorite");
         list.textNoticeSongPrefab = Prefab<SongUI>("NoticeRow");
-        foreach (Transform child in list.textNoticeSongPrefab.transform) Engine.MakePrefab(child.gameObject).gameObject.SetActive(false);
+        foreach (Transform child in list.textNoticeSongPrefab.transform) child.gameObject.SetActive(false);
         Label(list.textNoticeSongPrefab.transform, "Get 2 stars on the song above, or watch ads, to unlock the next songs");
         list.scroller.gameObject.AddComponent<ScrollRect>();
         list.searchInputField.onValueChanged.AddListener(v => list.searchSongValueChange());
