@@ -76,6 +76,8 @@ public class GameTests
             GameConfig.DEBUG = true;
             h.Run("key C");
             Assert.False(PlayerPrefs.HasKey("number_time_play_game"));
+            Assert.Contains("quit", h.Run("key Escape"));
+            Assert.True(Application.quitRequested);
         }
     }
 

@@ -73,14 +73,4 @@ public class MenuTests
             Assert.Contains("Music: On", h.Run("send MainUI toggleMusicSetting", "screen"));
         }
     }
-
-    [Fact]
-    public void BackButtonOnTheMenuQuits()
-    {
-        using (var h = new Harness())
-        {
-            Assert.Contains("quit", h.Run("key Escape"));
-            Assert.True(Application.quitRequested);
-        }
-    }
 }

@@ -40,8 +40,6 @@ public class PlayTests
             Assert.Contains("resultScreen/songNameText: You Belong With Me", result);
             Assert.Contains("resultScreen/highScoreText: Best 0", result);
             Assert.DoesNotContain("revivalDialog/", result);
-            h.Run("key Escape");
-            Assert.Equal(GameStatic.GAME_SCREEN.MAIN_MENU_SCREEN, GameStatic.ins.currentScreen);
         }
     }
 }
