@@ -193,6 +193,7 @@ public static class Scenes
         gs.toastPool.SetActive(false);
         Label(gs.toastPool.transform, string.Empty);
         mainUI.gameResult = result;
+        mainUI.btnStartGame = gc.buttonStart;
         mainUI.unlockSongUI.unlockButton.SetActive(false);
         mainUI.listSongController = list;
         mainUI.tabAllSongs.text.text = "All songs";
