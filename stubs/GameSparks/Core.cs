@@ -17,7 +17,6 @@ namespace GameSparks.Core
         public IDictionary<string, object> BaseData { get; protected set; }
         public GSData() { BaseData = new Dictionary<string, object>(); }
         public GSData(IDictionary<string, object> data) { BaseData = data ?? new Dictionary<string, object>(); }
-        public GSData(GSData data) : this(data.BaseData) { }
 
         public string JSON { get { return Json.Write(BaseData); } }
         public bool ContainsKey(string key) { return BaseData.ContainsKey(key); }
