@@ -18,6 +18,7 @@ public static class HostProgram
         string line;
         while (!Application.quitRequested && (line = Console.ReadLine()) != null)
             Run(line);
+        PlayerPrefs.Save();   // the player prefs are written on quit, as Unity does
     }
 
     /// <summary>Loads the Loading scene and runs frames until the Main scene has started.</summary>

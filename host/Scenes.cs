@@ -35,7 +35,7 @@ public static class Scenes
     static readonly string[] hidden =
     {
         "resultScreen", "revivalDialog", "unlockSongScreen", "bannedScreen", "container", "bottomInfo", "buttonStart", "btnStartGame",
-        "startTimeCountDown", "numRoundText", "numStar1", "numStar2", "numStar3", "boxSelectedFail", "toastPool", "removeAdsButton",
+        "startTimeCountDown", "numRoundText", "numStar1", "numStar2", "numStar3", "boxSelectedFail", "toastPool",
     };
     static readonly Dictionary<string, string> labels = new Dictionary<string, string>
     {
@@ -196,6 +196,10 @@ public static class Scenes
         mainUI.btnStartGame = gc.buttonStart;
         mainUI.unlockSongUI.unlockButton.SetActive(false);
         mainUI.listSongController = list;
+        // The store's purchase button: an unpaid purchase calls the menu's failure callback.
+        var iap = mainUI.removeAdsButton.AddComponent<UnityEngine.Purchasing.IAPButton>();
+        iap.productId = "com.music.game.bluesky.taylorswift.remove_ads";
+        iap.onPurchaseFailed.AddListener(mainUI.RemoveAdsFail);
         mainUI.tabAllSongs.text.text = "All songs";
         mainUI.tabFavoriteSongs.text.text = "Favorites";
         foreach (var tab in new[] { mainUI.tabAllSongs, mainUI.tabFavoriteSongs }) Label(tab.objActive.transform, "selected");

@@ -166,10 +166,7 @@ public class GSM:MonoBehaviour
 
     public GSRequestData getUploadUserObj()
     {
-        // The clone is built over the same base data, so every removal below mutates the live user
-        // object too; trophies, can_fb_invite and list_pack are dropped from user itself, not only
-        // from the upload copy.
-        GSRequestData userClone = new GSRequestData(user.BaseData);
+        GSRequestData userClone = new GSRequestData(new Dictionary<string, object>(user.BaseData));
         
         userClone.BaseData.Remove(GSM.trophies);
         userClone.BaseData.Remove(GSM.can_fb_invite);
@@ -194,10 +191,7 @@ public class GSM:MonoBehaviour
             if (user.BaseData[key] == null)
                 userClone.BaseData.Remove(key);
         }
-        // This stores a reference to user, not a snapshot, so on the next call uploadUser holds
-        // the same values as user and every non-null key that is still present gets removed,
-        // leaving an upload only for keys absent from the earlier pass.
-        uploadUser = user;
+        uploadUser = new GSRequestData(new Dictionary<string, object>(user.BaseData));
         // Returns null when nothing is left to send, so callers must handle null instead of an
         // empty object.
         if (userClone.BaseData.Count > 0)
@@ -330,6 +324,17 @@ public class GSM:MonoBehaviour
         GSM.isLogin = true;
 
         logPlayerBuyCoinData();
+        if (needUpdateAdsLog)
+        {
+            RQLogListAds(listAdsLog, (result) =>
+            {
+                if (result)
+                {
+                    listAdsLog.Clear();
+                    needUpdateAdsLog = false;
+                }
+            });
+        }
         
         // The ads popup waits one second after login and is only shown if the player is still on
         // the home screen then.
@@ -654,9 +659,9 @@ public class GSM:MonoBehaviour
 			List<GSData> list = response.ScriptData.GetGSDataList("data");
 			foreach(GSData d in list)
 			{
-				// Each level is saved under its song id with a .json name, so repeated listings
-				// reuse the same file names.
-				downloadList.Add(ImageDownloader.download(d.GetString(GSM.url),d.GetString("song_id")+".json","json",(result)=>{},true));
+				// Each level is saved under Level/ with its song id as the .json name, so repeated
+				// listings reuse the same file names.
+				downloadList.Add(ImageDownloader.download(d.GetString(GSM.url),"Level/"+d.GetString("song_id")+".json","json",(result)=>{},true));
 			}
 		}
 		else

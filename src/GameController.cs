@@ -1050,7 +1050,7 @@ public class GameController : MonoBehaviour
             // Finds the lowest untouched box among short then long notes. Touched boxes end their
             // movement. The container is then moved so that this box sits at the lane origin, so
             // play resumes from it.
-            if (lastPositionBottom == -1)
+            if (lastPositionBottom == -1 && !boxObj.GetComponent<BoxBase>().isTouched)
             {
                 lastPositionBottom = boxObj.transform.position.y;
             }
@@ -1072,7 +1072,7 @@ public class GameController : MonoBehaviour
         listNotesWillDestroy = new ArrayList();
         foreach (GameObject boxObj in boxSquareLongPool.listInUse)
         {
-            if (lastPositionBottom == -1)
+            if (lastPositionBottom == -1 && !boxObj.GetComponent<BoxBase>().isTouched)
             {
                 lastPositionBottom = boxObj.transform.position.y;
             }
@@ -1125,6 +1125,7 @@ public class GameController : MonoBehaviour
         numBoxPass = 0;
         numBoxInScreen = 0;
         boxsContainer.transform.localPosition = Vector3.zero;
+        safePositionY = -1000;
         touchedBoxs.Clear();
     }
 

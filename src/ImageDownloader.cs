@@ -86,7 +86,7 @@ public class ImageDownloader : MonoBehaviour
         else
         {
             string fileName = Application.persistentDataPath + "/" + imagePath;
-            if (isFileExist(fileName))
+            if (isFileExist(imagePath))
             {
                 Debug.Log("File exists :: " + fileName);
                 yield break;
@@ -135,6 +135,7 @@ public class ImageDownloader : MonoBehaviour
             }
             if (type == "json")
             {
+                Directory.CreateDirectory(Path.GetDirectoryName(fileName));
                 File.WriteAllBytes(fileName, www.bytes);
             }
             // Also reached when type matched neither branch, so true means the request succeeded,

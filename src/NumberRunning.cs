@@ -67,10 +67,6 @@ public class NumberRunning : MonoBehaviour {
 
 		_isRunning = true;
 		_callback = cb;
-
-		if(_offset == 0 && cb != null) {
-			cb ();
-		}
 	}
 
 	public void setText(string txt){

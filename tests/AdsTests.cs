@@ -14,11 +14,14 @@ public class AdsTests
             h.Run("send \"Row 0\" Play");
             for (int i = 0; i < 3; i++)
             {
-                string said = h.Run("send GameController startGame", "wait 5", "send GameResult showAdsRewardToRevival", "screen");
+                h.Run("send GameController startGame");
+                // The second run plays its lowest tile (x -0.78), then taps an empty lane above it.
+                if (i == 1) h.Run("wait 0.3", "tap -0.78 0", "tap -2.34 3");
+                string said = h.Run("wait 5", "send GameResult showAdsRewardToRevival", "screen");
                 Assert.Contains("ad: rewarded video finished", said);
                 Assert.Contains("buttonStart/Text: Start", said);
-                Assert.Contains("tile x=", said);
-                Assert.Contains(" y=2 h=", said);
+                Assert.Matches(" y=2 h=\\S+ notes=\\d+ -", said);
+                Assert.DoesNotContain("touched", said);
                 Assert.DoesNotContain("revivalDialog/", said);
             }
             string last = h.Run("send GameController startGame", "wait 5", "screen");
@@ -60,7 +63,10 @@ public class AdsTests
     {
         using (var h = new Harness())
         {
-            Assert.Contains("removeAdsButton/Text: Remove ads", h.Run("send MainUI RemoveAdsFail", "screen"));
+            Assert.Contains("removeAdsButton/Text: Remove ads", h.Screen());
+            string said = h.Run("send removeAdsButton PurchaseProduct", "screen");
+            Assert.Contains("store: com.music.game.bluesky.taylorswift.remove_ads not paid", said);
+            Assert.Contains("removeAdsButton/Text: Remove ads", said);
             Assert.False(GameStatic.isRemoveAds());
         }
     }
@@ -73,7 +79,8 @@ public class AdsTests
         using (var h = new Harness(Seed.Prefs, Seed.Backend(dir)))
         {
             h.Run("wait 2");
-            string said = h.Run("send MainUI RemoveAdsSuccess tx-1", "wait 0.2", "screen");
+            GameStatic.ins.mainUI.RemoveAdsSuccess("tx-1");
+            string said = h.Run("wait 0.2", "screen");
             Assert.True(GameStatic.isRemoveAds());
             Assert.Contains("ad: banner hidden", said);
             Assert.DoesNotContain("removeAdsButton", said);

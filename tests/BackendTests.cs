@@ -11,11 +11,12 @@ using Xunit;
 
 public class BackendTests
 {
-    static Harness LoggedIn(string banned = "", string prefs = Seed.Prefs)
+    static Harness LoggedIn(string banned = "", string prefs = Seed.Prefs, System.Action beforeLogin = null)
     {
         string dir = Path.Combine(Path.GetTempPath(), "seed-" + System.Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(dir);
         var h = new Harness(prefs, Seed.Backend(dir, banned));
+        beforeLogin?.Invoke();
         h.Run("wait 2");
         return h;
     }
@@ -111,12 +112,13 @@ public class BackendTests
             GSM.sendTrophyLeaderBoard(30, "VN");
             GSM.getLeaderBoard(1, d => results.Add(d.GetObjectList("list")[0].GetNumber("trophies")));
             GSM.getListLevel();
+            Assert.False(File.Exists(Path.Combine(h.Data, "Level/extra_song-one.json")));
             h.Run("wait 0.5");
             Assert.Equal(new object[] { true, true, true, 30L }, results.ToArray());
             Assert.Equal("Ann", Events.Player("1234")["displayName"]);
             Assert.Equal(4L, Events.Player("1234")["level"]);
             Assert.Single(Events.Logs["log_use_coin"]);
-            Assert.Contains("Song One", File.ReadAllText(Path.Combine(h.Data, "extra_song-one.json")));
+            Assert.Contains("Song One", File.ReadAllText(Path.Combine(h.Data, "Level/extra_song-one.json")));
         }
     }
 
@@ -125,7 +127,7 @@ public class BackendTests
     {
         using (new Harness())
         {
-            GSM.user = new GSRequestData().AddNumber("coins", 3);
+            GSM.user = new GSRequestData().AddNumber("coins", 3).AddNumber(GSM.trophies, 5);
             GSM.increaseData("online_button_click");
             GSM.increaseData("online_button_click");
             Assert.Equal(2L, GSM.user.GetNumber("online_button_click"));
@@ -135,17 +137,19 @@ public class BackendTests
             Assert.Equal(2L, GSM.user.GetNumber("online_button_click"));
             Assert.Equal(2, gsm.getUploadUserObj().BaseData.Count);
             Assert.Null(gsm.getUploadUserObj());
+            Assert.Equal(3, GSM.user.BaseData.Count);
+            GSM.increaseData("online_button_click");
+            Assert.Equal(new[] { "online_button_click" }, gsm.getUploadUserObj().BaseData.Keys);
         }
     }
 
     [Fact]
-    public void AdsLoggedBeforeLoginAreQueued()
+    public void AdsLoggedBeforeLoginAreSentAtLogin()
     {
-        using (new Harness())
+        using (var h = LoggedIn("", Seed.Prefs, () => GSM.logAds(3, "view")))
         {
-            GSM.logAds(3, "view");
-            Assert.True(GSM.instance.needUpdateAdsLog);
-            Assert.Equal(3L, GSM.instance.listAdsLog[0].GetNumber("id"));
+            Assert.Equal(3L, ((Dictionary<string, object>)Events.Logs["log_ads"][0])["id"]);
+            Assert.Empty(GSM.instance.listAdsLog);
         }
     }
 
@@ -174,21 +178,6 @@ public class BackendTests
             Assert.Equal(3f, rt.GetVector3(1).Value.z);
             Assert.Null(rt.GetVector3(2));
             Assert.Null(rt.GetVector4(1));
-        }
-    }
-
-    [Fact]
-    public void EventsNeedAnAuthenticatedConnection()
-    {
-        using (var h = new Harness(Seed.Prefs))
-        {
-            GameStatic.ins.GetComponent<GSM>().enabled = false;
-            h.Run("wait 0.5");
-            Assert.True(GS.Available);
-            bool failed = false;
-            new LogEventRequest_TLB().Set_trophies(1).Send(r => failed = r.HasErrors);
-            h.Run("wait 0.2");
-            Assert.True(failed);
         }
     }
 

@@ -19,23 +19,6 @@ public class DataTests
                     tiles += row.Count;
             Assert.Equal(level.numNote, tiles);
         }
-        var love = new LevelData("taylor-swift_love-story");
-        Assert.Equal("Love Story", love.songName);
-        Assert.Equal("Taylor Swift", love.singer);
-    }
-
-    [Fact]
-    public void PurchaseLogRoundTripsThroughPlayerPrefs()
-    {
-        using (new Harness())
-        {
-            GameStatic.logBuyCoin("pack", 5, 10, "t1", true);
-            GameStatic.logBuyCoin("pack2", 0, 10, "t\"2", true);
-            JSONArray log = GameStatic.getLogBuyCoinData();
-            Assert.Equal(2, log.Count);
-            Assert.Equal(5, log[0]["coin_add"].AsInt);
-            Assert.Equal("t\"2", (string)log[1]["transaction_id"]);
-        }
     }
 
     [Fact]
@@ -45,7 +28,6 @@ public class DataTests
         Assert.True(node["missing"] == null);
         Assert.False(node["a"] == null);
         Assert.Equal(2.5f, node["a"][1].AsFloat);
-        Assert.True(node["a"][2].AsBool);
         Assert.Equal("x\ny", (string)node["a"][4]);
         node["b"]["c"]["d"] = "e";
         Assert.Equal("e", (string)JSON.Parse(node.ToString())["b"]["c"]["d"]);

@@ -1,4 +1,5 @@
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -39,6 +40,12 @@ public class GameTests
             Assert.Contains("startTimeCountDown/text: 3", said);
             for (int i = 0; i < 150 && !said.Contains("numRoundText: Round 2"); i++) said = h.Run("wait 0.1", "screen");
             Assert.Contains("numRoundText: Round 2", said);
+            // An empty lane tapped beside round 2's first falling tile ends the run.
+            for (int i = 0; i < 100 && !Regex.IsMatch(said, @"tile \S+ y=-"); i++) said = h.Run("wait 0.1", "screen");
+            var first = Regex.Match(said, @"tile x=(\S+) y=(-\S+)");
+            float x = float.Parse(first.Groups[1].Value, CultureInfo.InvariantCulture), y = float.Parse(first.Groups[2].Value, CultureInfo.InvariantCulture);
+            Assert.Contains("sound: 21", h.Run($"tap {(x > 0 ? -2.34f : 2.34f)} {y + 0.3f}"));
+            Assert.Contains("revivalDialog/", h.Run("wait 1.5", "screen"));
         }
     }
 
@@ -119,15 +126,19 @@ public class GameTests
         using (var h = new Harness())
         {
             var rate = GameStatic.ins.ratePopup;
+            GameStatic.ins.mainUI.gameResult.showGameResult("Song", 5, 5, 2, 10);
+            Assert.Single(Regex.Matches(h.Run("wait 1"), " Is rate "));
             for (int i = 0; i < 50 && !rate.panel.activeSelf; i++) rate.RandomShow();
             Assert.Contains("panel/status: Love this game?", h.Screen());
             rate.btnYes.onClick.Invoke();
             Assert.Contains("panel/status: How about a rating", h.Screen());
             rate.btnYes.onClick.Invoke();
-            Assert.Equal(1, PlayerPrefs.GetInt("Rated"));
+            Assert.Contains("open url: " + GameConfig.GAME_URL, h.Run());
             Assert.False(rate.panel.activeSelf);
             for (int i = 0; i < 50; i++) rate.RandomShow();
             Assert.False(rate.panel.activeSelf);
+            h.Run("quit");
+            Assert.Contains("\"Rated\":1", File.ReadAllText(Path.Combine(h.Data, "playerprefs.json")));
         }
     }
 

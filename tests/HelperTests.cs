@@ -59,7 +59,7 @@ public class HelperTests
             int calls = 0;
             var watcher = new GameObject("Watcher").AddComponent<BackWatcher>();
             watcher.action = () => calls++;
-            h.Run("key Escape");
+            h.Run("send \"Row 0\" Play", "key Escape");
             Assert.Equal(1, calls);
             GameStatic.ins.tutorial.gameObject.SetActive(true);
             GameStatic.ins.tutorial.tag = "Dialog";
@@ -86,6 +86,7 @@ public class HelperTests
 
             var go = new GameObject("Colored");
             var image = go.AddComponent<Image>();
+            var particles = go.AddComponent<ParticleSystem>();
             go.AddComponent<ColorConfig>();
             var shake = go.AddComponent<ShakeRandom>();
             shake.minTime = shake.maxTime = 0.2f;
@@ -94,6 +95,7 @@ public class HelperTests
             tab.objInActive = new GameObject("off");
             h.Run("wait 0.1");
             Assert.Equal(GameConfig.mainColor.b, image.color.b);
+            Assert.Equal(GameConfig.mainColor.b, particles.main.startColor.colorMin.b);
             Assert.False(tab.objActive.activeSelf);
             Assert.True(tab.objInActive.activeSelf);
             h.Run("wait 0.35");
@@ -131,9 +133,11 @@ public class HelperTests
             Assert.True(ran);
             Assert.Null(GameObject.Find("Coroutiner"));
 
-            Assert.True(ImageDownloader.writeText("/Level/x.json", "{}"));
-            Assert.True(ImageDownloader.isFileExist("/Level/x.json"));
-            Assert.Equal("{}", ImageDownloader.loadText("/Level/x.json"));
+            File.WriteAllText(Path.Combine(h.Data, "kept.json"), "{}");
+            File.WriteAllText(Path.Combine(h.Data, "new.json"), "[]");
+            ImageDownloader.download("file://" + Path.Combine(h.Data, "new.json"), "kept.json", "json");
+            h.Run("wait 0.1");
+            Assert.Equal("{}", ImageDownloader.loadText("kept.json"));
 
             var effect = new GameObject("Effect");
             effect.SetActive(false);

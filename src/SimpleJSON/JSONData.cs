@@ -15,8 +15,6 @@ namespace SimpleJSON
         public override string Value { get { return m_Data; } set { m_Data = value; m_Tag = JSONBinaryTag.Value; IsNull = false; } }
 
         public JSONData(string aData) { m_Data = aData; }
-        public JSONData(float aData) { m_Data = aData.ToString(CultureInfo.InvariantCulture); m_Tag = JSONBinaryTag.FloatValue; }
-        public JSONData(double aData) { m_Data = aData.ToString(CultureInfo.InvariantCulture); m_Tag = JSONBinaryTag.DoubleValue; }
         public JSONData(bool aData) { m_Data = aData ? "true" : "false"; m_Tag = JSONBinaryTag.BoolValue; }
         public JSONData(int aData) { m_Data = aData.ToString(CultureInfo.InvariantCulture); m_Tag = JSONBinaryTag.IntValue; }
 
@@ -32,18 +30,5 @@ namespace SimpleJSON
             return m_Data;
         }
         public override string ToString(string aPrefix) { return ToString(); }
-
-        public override void Serialize(System.IO.BinaryWriter aWriter)
-        {
-            aWriter.Write((byte)m_Tag);
-            switch (m_Tag)
-            {
-                case JSONBinaryTag.IntValue: aWriter.Write(AsInt); break;
-                case JSONBinaryTag.DoubleValue: aWriter.Write(AsDouble); break;
-                case JSONBinaryTag.FloatValue: aWriter.Write(AsFloat); break;
-                case JSONBinaryTag.BoolValue: aWriter.Write(AsBool); break;
-                default: aWriter.Write(m_Data ?? string.Empty); break;
-            }
-        }
     }
 }

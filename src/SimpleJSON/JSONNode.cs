@@ -18,7 +18,6 @@ namespace SimpleJSON
         IntValue = 4,
         DoubleValue = 5,
         BoolValue = 6,
-        FloatValue = 7,
     }
 
     public class JSONNode
@@ -42,22 +41,14 @@ namespace SimpleJSON
         public virtual int AsInt
         {
             get { int v; return int.TryParse(Value, NumberStyles.Integer, CultureInfo.InvariantCulture, out v) ? v : (int)AsDouble; }
-            set { Value = value.ToString(CultureInfo.InvariantCulture); }
         }
         public virtual float AsFloat
         {
             get { return (float)AsDouble; }
-            set { Value = value.ToString(CultureInfo.InvariantCulture); }
         }
         public virtual double AsDouble
         {
             get { double v; return double.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out v) ? v : 0; }
-            set { Value = value.ToString(CultureInfo.InvariantCulture); }
-        }
-        public virtual bool AsBool
-        {
-            get { bool v; return bool.TryParse(Value, out v) ? v : !string.IsNullOrEmpty(Value); }
-            set { Value = value ? "true" : "false"; }
         }
         public virtual JSONArray AsArray { get { return this as JSONArray; } }
         public virtual JSONClass AsObject { get { return this as JSONClass; } }

@@ -15,7 +15,6 @@ namespace EnhancedUI.EnhancedScroller
 
     public class EnhancedScrollerCellView : MonoBehaviour
     {
-        public string cellIdentifier;
         public int dataIndex, cellIndex;
     }
 
@@ -55,9 +54,7 @@ namespace EnhancedUI.EnhancedScroller
         /// <summary>The delegate asks for a cell of a prefab; a fresh copy is made under the scroller.</summary>
         public EnhancedScrollerCellView GetCellView(EnhancedScrollerCellView cellPrefab)
         {
-            var cell = Instantiate(cellPrefab.gameObject, transform).GetComponent<EnhancedScrollerCellView>();
-            cell.cellIdentifier = cellPrefab.cellIdentifier;
-            return cell;
+            return Instantiate(cellPrefab.gameObject, transform).GetComponent<EnhancedScrollerCellView>();
         }
 
         void Show(int first)

@@ -3,7 +3,7 @@
 using System;
 using System.Collections.Generic;
 
-public class OSNotificationPayload { public string body = string.Empty; public Dictionary<string, object> additionalData; }
+public class OSNotificationPayload { public Dictionary<string, object> additionalData; }
 public class OSNotification { public bool isAppInFocus; public OSNotificationPayload payload = new OSNotificationPayload(); }
 public class OSNotificationOpenedResult { public OSNotification notification = new OSNotification(); }
 

@@ -2,7 +2,7 @@
 using System;
 using System.Collections.Generic;
 
-public enum AndroidPermission { WRITE_EXTERNAL_STORAGE, READ_EXTERNAL_STORAGE, CAMERA }
+public enum AndroidPermission { WRITE_EXTERNAL_STORAGE }
 
 public static class UniAndroidPermission
 {

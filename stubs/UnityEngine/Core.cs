@@ -90,16 +90,19 @@ namespace UnityEngine
 
         public void SendMessage(string methodName, object value = null)
         {
+            bool received = false;
             foreach (var c in components.OfType<MonoBehaviour>().ToList())
             {
                 var m = c.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy);
                 if (m == null) continue;
+                received = true;
                 var ps = m.GetParameters();
                 var args = new object[ps.Length];
                 for (int i = 0; i < ps.Length; i++)
                     args[i] = i == 0 && value != null ? Convert.ChangeType(value, ps[0].ParameterType) : (ps[i].HasDefaultValue ? ps[i].DefaultValue : null);
                 m.Invoke(c, args);
             }
+            if (!received) Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
 
         public static GameObject Find(string name)
@@ -182,7 +185,6 @@ namespace UnityEngine
             co.Step();
             return co;
         }
-        public void StopCoroutine(Coroutine co) { if (co != null) { co.done = true; routines.Remove(co); } }
         public void StopAllCoroutines() { foreach (var c in routines) c.done = true; routines.Clear(); }
     }
 

@@ -10,7 +10,7 @@ using System.Linq;
 namespace UnityEngine
 {
     public class Texture : Object { public int width, height; }
-    public enum TextureFormat { RGB24, RGBA32, ARGB32 }
+    public enum TextureFormat { RGB24 }
 
     public class Texture2D : Texture
     {
@@ -79,14 +79,19 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         public bool isPlaying;
+        public MinMaxGradient startColor;
         public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
-        public MainModule main { get { return new MainModule(); } }
-        public struct MainModule { public MinMaxGradient startColor { get; set; } }
+        /// <summary>A view on this system: what is set through it is kept on the system, as in Unity.</summary>
+        public MainModule main { get { return new MainModule { system = this }; } }
+        public struct MainModule
+        {
+            internal ParticleSystem system;
+            public MinMaxGradient startColor { get { return system.startColor; } set { system.startColor = value; } }
+        }
         public struct MinMaxGradient { public Color colorMin, colorMax; public MinMaxGradient(Color a, Color b) { colorMin = a; colorMax = b; } }
     }
 
-    public class AudioClip : Object { public float length; }
+    public class AudioClip : Object { }
 
     public class AudioSource : Behaviour
     {
@@ -97,7 +102,6 @@ namespace UnityEngine
         public void Play() { isPlaying = true; Console.WriteLine("sound: " + (clip != null ? clip.name : "none")); }
         public void Stop() { isPlaying = false; }
         public void PlayOneShot(AudioClip c) { Console.WriteLine("sound: " + (c != null ? c.name : "none")); }
-        public void PlayOneShot(AudioClip c, float volumeScale) { PlayOneShot(c); }
     }
 
     /// <summary>Records the state played; a clip declared with an end event sends it when it ends.</summary>
@@ -130,11 +134,10 @@ namespace UnityEngine
     {
         public float progress;
         public bool isDone;
-        public bool allowSceneActivation = true;
     }
 
     /// <summary>A web request: file:// is read from disk; nothing else is reachable here.</summary>
-    public class WWW : IDisposable
+    public class WWW
     {
         public string url, error;
         public byte[] bytes;
@@ -151,7 +154,6 @@ namespace UnityEngine
         }
         public string text { get { return bytes == null ? string.Empty : System.Text.Encoding.UTF8.GetString(bytes); } }
         public Texture2D texture { get { var t = new Texture2D(2, 2); t.LoadImage(bytes); return t; } }
-        public void Dispose() { }
     }
 
     public class GUILayoutOption { }

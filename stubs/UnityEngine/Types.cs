@@ -106,7 +106,7 @@ namespace UnityEngine
         internal static void Restart() { time = unscaledTime = levelStart = 0; timeScale = 1; }
     }
 
-    public enum KeyCode { None, Escape, C, P, Space, Return, Backspace, A, B, D, E, F, G, H, I, J, K, L, M, N, O, Q, R, S, T, U, V, W, X, Y, Z }
+    public enum KeyCode { Escape, C, P }
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
     public struct Touch
@@ -154,7 +154,6 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5;
         public float aspect { get { return (float)Screen.width / Screen.height; } }
         public Vector3 ScreenToWorldPoint(Vector3 p)
@@ -177,7 +176,7 @@ namespace UnityEngine
         public static void LogError(object message) { Console.WriteLine("error: " + message); }
     }
 
-    public enum RuntimePlatform { Android, IPhonePlayer, WindowsEditor }
+    public enum RuntimePlatform { Android }
 
     public static class Application
     {
@@ -192,7 +191,8 @@ namespace UnityEngine
             get { var p = Path.GetFullPath(Environment.GetEnvironmentVariable("GAME_DATA") ?? "gamedata"); Directory.CreateDirectory(p); return p; }
         }
         public static void OpenURL(string url) { Console.WriteLine("open url: " + url); }
-        public static void Quit() { Console.WriteLine("quit"); quitRequested = true; }
+        /// <summary>Writes the player prefs, as Unity does on quit, and ends the host.</summary>
+        public static void Quit() { PlayerPrefs.Save(); Console.WriteLine("quit"); quitRequested = true; }
     }
 
     public static class SystemInfo

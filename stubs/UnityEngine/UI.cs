@@ -16,7 +16,6 @@ namespace UnityEngine.Events
     {
         List<UnityAction> calls = new List<UnityAction>();
         public void AddListener(UnityAction a) { calls.Add(a); }
-        public void RemoveListener(UnityAction a) { calls.Remove(a); }
         public void RemoveAllListeners() { calls.Clear(); }
         public void Invoke() { foreach (var c in calls.ToList()) c(); }
         internal override UnityEventBase CloneEvent() { var e = (UnityEvent)MemberwiseClone(); e.calls = calls.ToList(); return e; }
@@ -26,7 +25,6 @@ namespace UnityEngine.Events
     {
         List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> a) { calls.Add(a); }
-        public void RemoveListener(UnityAction<T0> a) { calls.Remove(a); }
         public void RemoveAllListeners() { calls.Clear(); }
         public void Invoke(T0 v) { foreach (var c in calls.ToList()) c(v); }
         internal override UnityEventBase CloneEvent() { var e = (UnityEvent<T0>)MemberwiseClone(); e.calls = calls.ToList(); return e; }
@@ -48,7 +46,7 @@ namespace UnityEngine.UI
         public RectTransform rectTransform { get { return (RectTransform)transform; } }
     }
     public class MaskableGraphic : Graphic { }
-    public class Text : MaskableGraphic { public string text = string.Empty; public int fontSize = 14; }
+    public class Text : MaskableGraphic { public string text = string.Empty; }
     public class Image : MaskableGraphic { public Sprite sprite; public float fillAmount = 1; }
     public class RawImage : MaskableGraphic { public Texture texture; }
 
