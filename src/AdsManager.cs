@@ -145,8 +145,9 @@ public class AdsManager : MonoBehaviour {
 
     public void showBannerView()
     {
-        // Guarded by isShowBanner so repeated calls don't reload the banner.
-        if (!isShowBanner)
+        // Guarded by isShowBanner so repeated calls don't reload the banner, and by isRemoveAds so
+        // no banner comes back once ads are removed.
+        if (!isShowBanner && !isRemoveAds)
         {
             RequestBanner();
             bannerView.Show();
@@ -412,6 +413,7 @@ public class AdsManager : MonoBehaviour {
             rewardBasedVideo.Show();
         } else
         {
+            adsRewardFailCb = null;
             if (failCb != null)
             {
                 failCb();
@@ -445,10 +447,12 @@ public class AdsManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Clearing the callback after calling it makes a success fire at most once per ShowRewardedAd.
+    /// Clearing the callback after calling it makes a success fire at most once per ShowRewardedAd;
+    /// the failure callback is cleared too, so a later load failure can't report this view.
     /// </summary>
     public void Reward()
     {
+        adsRewardFailCb = null;
         if (adsRewardSuccessCb != null)
         {
             adsRewardSuccessCb();

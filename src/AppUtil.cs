@@ -204,7 +204,8 @@ public class AppUtil {
 	}
 
 	/// <summary>
-	/// Returns null when LoadImage reports failure; an empty name falls back to IMAGE_FILE_NAME.
+	/// Returns null when the file is missing or LoadImage reports failure; an empty name falls back
+	/// to IMAGE_FILE_NAME.
 	/// </summary>
 	public static Texture2D LoadTexture2D(string fileName){
 		
@@ -218,7 +219,8 @@ public class AppUtil {
 			fileName = FilePath + "/" + fileName;
 		}
 
-		if (tex.LoadImage (LoadBin (fileName))) {
+		byte[] bytes = LoadBin (fileName);
+		if (bytes != null && tex.LoadImage (bytes)) {
 			return tex;
 		}
 		return null;

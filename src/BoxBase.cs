@@ -68,7 +68,8 @@ public class BoxBase : MonoBehaviour {
 	/// </summary>
 	private float boxContainerPos;
 	/// <summary>
-	/// Largest hold height reported by longTouchedBox; calculateScore uses it for long tiles.
+	/// Largest hold height reported by touchedBox or longTouchedBox, or the whole height of a
+	/// tapped short tile; calculateScore uses it for tiles of several notes.
 	/// </summary>
 	private float maxSizeTouchY;
 	private int indexDotTouch = -1;
@@ -428,19 +429,21 @@ public class BoxBase : MonoBehaviour {
 
 				setDotsPosition (_startSizeY);
 
-				// If the starting bar already reaches the end of the tile, the hold is scored and
-				// finished at once.
+				// If the starting bar already reaches the end of the tile, the hold is scored at the
+				// touch height and finished at once.
 				if (isLongTouchUIfinish()) {
+					maxSizeTouchY = _startSizeY;
 					touchEnd ();
 					longTouchFinish ();
 				}
 			}
 
 
-			// Short multi-note tiles play their notes through Update after a single tap;
-			// single-note and bonus tiles take neither branch.
+			// Short multi-note tiles play their notes through Update after a single tap and score
+			// their whole height; single-note and bonus tiles take neither branch.
 			if (isShortNote ()) {
 				isPlaying = true;
+				maxSizeTouchY = sizeY;
 			}
 
 			return true;

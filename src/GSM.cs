@@ -204,9 +204,9 @@ public class GSM:MonoBehaviour
     /* ------------ AUTHENTICATE USER ------------------ */
     void Update()
     {       
-        // _isLogin is set before the request goes out, so the login attempt starts once per run
-        // even though Update runs every frame; it is never reset here on failure, so a failed
-        // registration is not retried.
+        // _isLogin is set before the request goes out, so only one login attempt runs at a time
+        // even though Update runs every frame; a failed registration clears it, so the login is
+        // tried again.
         if (GS.Available && !_isLogin)
         {
             Debug.Log("LOGIN");
@@ -237,9 +237,7 @@ public class GSM:MonoBehaviour
 			userData[GSM.playerIDText] = UserId;
 		}
 
-        // response is used here without a null check, unlike the check above, so a null response
-        // stops here.
-        if (response.GetGSData("config")!=null)
+        if (response != null && response.GetGSData("config")!=null)
         {
             GSData gs = response.GetGSData("config");
             loadConfig(gs);                        
@@ -309,9 +307,10 @@ public class GSM:MonoBehaviour
                     }
                     else
                           {
-                        // On registration failure the callback is never called, so login does not
-                        // finish for this run.
+                        // On registration failure the callback is never called; the login is tried
+                        // again from Update.
                         Debug.Log("GSM| Registration Fail.....");
+                        _isLogin = false;
                     }
                 });
             }

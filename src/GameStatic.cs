@@ -157,7 +157,7 @@ public class GameStatic : MonoBehaviour {
                     setSongStatus(song.id, 1);
                     numSongUnlock++;
                 }
-                else if (getHighScoreStar(song.id) >= getNumberStarNeedToUnLock(numSongUnlock)) {
+                else if (!isSongUnlock(song.id) && getHighScoreStar(song.id) >= getNumberStarNeedToUnLock(numSongUnlock)) {
                     setSongStatus(song.id, 1);
                     numSongUnlock++;
                 }
@@ -644,7 +644,11 @@ public class GameStatic : MonoBehaviour {
 
     public JSONClass getSongInfo(string songID) {
         string songInfo = PlayerPrefs.GetString("song_info_" + songID, string.Empty);
-        // This parses whatever string was stored under the song's info key.
+        // This parses whatever string was stored under the song's info key; with nothing stored
+        // it returns an empty object.
+        if (songInfo.Equals(string.Empty)) {
+            return new JSONClass();
+        }
         return SimpleJSON.JSON.Parse(songInfo).AsObject;
     }
 

@@ -182,8 +182,8 @@ public class ImageDownloader : MonoBehaviour
 
     /// <summary>
     /// Unlike loadImage, a separator is added here, so imageName is relative. Returns null when the
-    /// file is missing, unreadable or empty; otherwise the sprite covers the whole texture with its
-    /// pivot at the centre.
+    /// file is missing, unreadable, empty or doesn't decode; otherwise the sprite covers the whole
+    /// texture with its pivot at the centre.
     /// </summary>
     public static Sprite loadSprite(string imageName)
     {
@@ -204,6 +204,10 @@ public class ImageDownloader : MonoBehaviour
         }
         Texture2D tex = new Texture2D(2, 2);
         bool isLoadImageSuccess = tex.LoadImage(bytes);
+        if (!isLoadImageSuccess)
+        {
+            return kq;
+        }
         kq = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
         return kq;
     }

@@ -71,11 +71,10 @@ public class LevelData
             singer = (string)rootNode["singer"];
             numNote = rootNode["num_note"].AsInt;
             offsetSpeed = (float)rootNode ["speed_offset"].AsFloat;
-            // All three star scores test only score_star_1; if it exists but score_star_2 or
-            // score_star_3 is absent, that score reads as 0 rather than its default.
+            // Each star score that is absent takes its default.
             scoreStar1 = rootNode ["score_star_1"] == null ? 10 : rootNode ["score_star_1"].AsInt;
-            scoreStar2 = rootNode ["score_star_1"] == null ? 20 : rootNode ["score_star_2"].AsInt;
-            scoreStar3 = rootNode ["score_star_1"] == null ? 1000 : rootNode ["score_star_3"].AsInt;
+            scoreStar2 = rootNode ["score_star_2"] == null ? 20 : rootNode ["score_star_2"].AsInt;
+            scoreStar3 = rootNode ["score_star_3"] == null ? 1000 : rootNode ["score_star_3"].AsInt;
             // Note thresholds are fixed fractions of numNote, e.g. 97 notes gives 24, 48 and 97.
             numberNoteStar1 = Mathf.FloorToInt(numNote * 0.25f);
             numberNoteStar2 = Mathf.FloorToInt(numNote * 0.5f);

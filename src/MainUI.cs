@@ -95,6 +95,10 @@ public class MainUI : MonoBehaviour
     public void updateHighScore(int number, bool hasAnim = true)
     {
         highScoreText.text = number.ToString().ToString();
+        if (hasAnim)
+        {
+            highScoreAnim.Play("ScoreAnimation");
+        }
     }
 
     public void updateNumberBall(int numberBall, bool hasAnim = false)

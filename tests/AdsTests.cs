@@ -41,6 +41,9 @@ public class AdsTests
             Assert.Contains("Row 1/songNameTxt: 22", said);
             Assert.Contains("Row 1/playButton/Text: Play", said);
             Assert.Equal(1, GameStatic.ins.getTotalNumberSongUnlock());
+            // A later failure to load the next video does not report this finished one as failed.
+            AdsManager.ins.HandleRewardBasedVideoFailedToLoad(null, null);
+            Assert.DoesNotContain("No ads", h.Screen());
             said = h.Run("send MainUI hideUnlockSongScreen", "send \"Row 3\" viewAdsToUnlock", "screen");
             Assert.Equal(1, GameStatic.ins.getNumberAdsOfSong("taylor-swift_all-too-well"));
             Assert.False(GameStatic.ins.isSongUnlock("taylor-swift_all-too-well"));
@@ -84,6 +87,7 @@ public class AdsTests
             Assert.True(GameStatic.isRemoveAds());
             Assert.Contains("ad: banner hidden", said);
             Assert.DoesNotContain("removeAdsButton", said);
+            Assert.DoesNotContain("ad: banner shown", h.Run("send AdsManager hideBannerView", "send AdsManager showBannerView"));
             Assert.Single(Events.Logs["log_buy_coin"]);
             Assert.Equal(0, GameStatic.getLogBuyCoinData().Count);
         }

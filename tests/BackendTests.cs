@@ -38,6 +38,11 @@ public class BackendTests
             Assert.Contains("AdsModule/container/nameAds: Other game", screen);
             screen = h.Run("send MainUI selectListSong 2", "send MainUI selectListSong 1", "send ListSongController/scroller JumpToDataIndex 119", "screen");
             Assert.Contains("Row 119/songNameTxt: Song One", screen);
+            Assert.Equal(0, GameStatic.ins.getSongInfo("no-such-song").Count);
+            // A login whose registration fails is tried again.
+            GSM.instance.AuthenticateUser(SystemInfo.deviceUniqueIdentifier, "other", (data, id) => { });
+            Assert.Contains("LOGIN", h.Run("wait 1"));
+            Assert.True(GSM.instance._isLogin);
         }
     }
 
@@ -134,10 +139,11 @@ public class BackendTests
             var gsm = GameStatic.ins.GetComponent<GSM>();
             gsm.filterUserInfoFromServer(new GSData(new Dictionary<string, object> { { "coins", 9L }, { "online_button_click", 0L } }));
             Assert.Equal(9L, GSM.user.GetNumber("coins"));
+            GSM.user.BaseData["hint"] = null;
             Assert.Equal(2L, GSM.user.GetNumber("online_button_click"));
             Assert.Equal(2, gsm.getUploadUserObj().BaseData.Count);
             Assert.Null(gsm.getUploadUserObj());
-            Assert.Equal(3, GSM.user.BaseData.Count);
+            Assert.Equal(4, GSM.user.BaseData.Count);
             GSM.increaseData("online_button_click");
             Assert.Equal(new[] { "online_button_click" }, gsm.getUploadUserObj().BaseData.Keys);
         }

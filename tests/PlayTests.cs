@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -16,6 +17,10 @@ public class PlayTests
     {
         using (var h = new Harness())
         {
+            // The second tile is a short tile of two notes.
+            string level = File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "Resources/Level/taylor-swift_you-belong-with-me.json"));
+            Directory.CreateDirectory(Path.Combine(h.Data, "Level"));
+            File.WriteAllText(Path.Combine(h.Data, "Level/taylor-swift_you-belong-with-me.json"), level.Replace("{\"p1\":1,\"k1\":2.7,\"o1\":[{\"h1\":62}]}", "{\"p1\":2,\"k1\":2.7,\"o1\":[{\"h1\":62},{\"h1\":64,\"i1\":1}]}"));
             string screen = h.Run("send \"Row 0\" Play", "screen");
             Assert.Contains("bottomInfo/nameSongBottom: Song: You Belong With Me", screen);
             Assert.Contains("buttonStart/Text: Start", screen);
@@ -24,6 +29,13 @@ public class PlayTests
             string said = h.Run($"tap {x} {y + 0.5f}", "wait 0.1");
             Assert.Contains("sound: 60", said);
             Assert.Equal(1, GameController.THIS.score);
+            // A tapped short tile scores its height; a long tile touched near its top scores at once.
+            tile = Regex.Match(h.Screen(), @"tile x=(\S+) y=(\S+) h=2.7 notes=2 -");
+            h.Run($"tap {tile.Groups[1].Value} {float.Parse(tile.Groups[2].Value) + 0.5f}", "wait 0.1");
+            Assert.Equal(2, GameController.THIS.score);
+            tile = Regex.Match(h.Screen(), @"tile x=(\S+) y=(\S+) h=5.4 notes=2 -");
+            h.Run($"tap {tile.Groups[1].Value} {float.Parse(tile.Groups[2].Value) + 4.9f}");
+            Assert.Equal(4, GameController.THIS.score);
         }
     }
 
