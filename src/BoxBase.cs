@@ -242,10 +242,10 @@ public class BoxBase : MonoBehaviour {
 	/// They also hide the dots and the hold bar until touched.
 	/// </summary>
 	public void setScaleBox(float scaleY, int numNote){
-		if (numNote == 1 || numNote == GameController.BOX_SQUARE_BONUS || scaleY < 4)
+		if (numNote == 1 || numNote == GameController.BOX_SQUARE_BONUS || scaleY < GameController.DEFAULT_BOX_SIZE_OF_NOTE_SINGLE)
 		{
 			sizeY = scaleY;
-			this.transform.localScale = new Vector2 (1.54f, 2.7f);
+			this.transform.localScale = new Vector2 (1.54f, GameController.DEFAULT_BOX_SIZE);
 		}
 		else
 		{
@@ -274,8 +274,6 @@ public class BoxBase : MonoBehaviour {
 	/// Dots beyond the note count are hidden.
 	/// </summary>
 	private void setDotsPosition(float _startTouchSizeY){
-		float boxSizeY = sizeY;
-
 		int numDot = listNotes.Count + listNotesExtra.Count;
 		int length = numDot > listDot.Count ? numDot : listDot.Count;
 		for (int i = 0; i < length; i++) {
@@ -362,8 +360,7 @@ public class BoxBase : MonoBehaviour {
 	/// with a start of 0.5 gives 5.4 x minLength / 2.7 = 2 x minLength.
 	/// </summary>
 	private float getTimeLengthBySize(float sizeY){
-		float s = (sizeY - startTouchSizeY) * gameController.musicController.levelData.minLength / 2.7f;
-		return s;
+		return (sizeY - startTouchSizeY) * gameController.musicController.levelData.minLength / GameController.DEFAULT_BOX_SIZE;
 	}
 
 	/// <summary>
@@ -529,12 +526,11 @@ public class BoxBase : MonoBehaviour {
 	/// </summary>
 	public int calculateScore(){
 		if (num == 1) {
-			return 1;
+			return GameController.SCORE_NOTE_SINGLE;
 		} else if (num == GameController.BOX_SQUARE_BONUS) {
-			return 5;
+			return GameController.SCORE_NOTE_BONUS;
 		} else {
-			int result = Mathf.CeilToInt(maxSizeTouchY / 2.7f);
-			return result;
+			return Mathf.CeilToInt(maxSizeTouchY / GameController.DEFAULT_BOX_SIZE);
 		}
 	}
 
@@ -555,24 +551,24 @@ public class BoxBase : MonoBehaviour {
 	/// </summary>
 	private void checkGameOver(){
 		if (!isTouched && gameController.isPlaying () && num != GameController.BOX_SQUARE_BONUS) {
-			gameController.showPreGameOverByNoteOver (this.gameObject, isLongNote() ? true:false);
+			gameController.showPreGameOverByNoteOver (this.gameObject, isLongNote());
 		}
 	}
 
 
 	public string getLog(){
-		string kq = "=============================================";
-		kq += " \nNum :: "+num+"\nSpeed :: "+speed;
+		string log = "=============================================";
+		log += " \nNum :: "+num+"\nSpeed :: "+speed;
 		foreach (MusicNoteData note in listNotes) {
-			kq += "\n NoteId :: "+note.id+" - length :: "+note.noteLength;
+			log += "\n NoteId :: "+note.id+" - length :: "+note.noteLength;
 		}
 
-        kq += "=============================================";
+        log += "=============================================";
         foreach (MusicNoteData note in listNotesExtra)
         {
-            kq += "\n NoteId :: " + note.id + " - length :: " + note.noteLength;
+            log += "\n NoteId :: " + note.id + " - length :: " + note.noteLength;
         }
-        return kq;
+        return log;
 	}
 
 	/// <summary>
@@ -580,11 +576,11 @@ public class BoxBase : MonoBehaviour {
 	/// splits them, the same threshold setScaleBox uses.
 	/// </summary>
 	private bool isLongNote(){
-		return num > 1 && num != GameController.BOX_SQUARE_BONUS && sizeY >= 4;
+		return num > 1 && num != GameController.BOX_SQUARE_BONUS && sizeY >= GameController.DEFAULT_BOX_SIZE_OF_NOTE_SINGLE;
 	}
 
 	private bool isShortNote(){
-		return num > 1 && num != GameController.BOX_SQUARE_BONUS && sizeY < 4;
+		return num > 1 && num != GameController.BOX_SQUARE_BONUS && sizeY < GameController.DEFAULT_BOX_SIZE_OF_NOTE_SINGLE;
 	}
 
 	/// <summary>

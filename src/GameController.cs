@@ -161,10 +161,9 @@ public class GameController : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        float lastSizeSize = mainCamera.orthographicSize;
+        float lastSize = mainCamera.orthographicSize;
         mainCamera.orthographicSize = 3.125f / mainCamera.aspect;
-        float newSize = mainCamera.orthographicSize;
-        onSizeChange(lastSizeSize, newSize); 
+        onSizeChange(lastSize, mainCamera.orthographicSize); 
 
         soundsPool = new PoolGameObject();
         // Init pitch offset
@@ -219,7 +218,7 @@ public class GameController : MonoBehaviour
         {
             // At most 5 boxes may be generated ahead of the screen; auto play lifts this to 50000
             // so the whole song can be queued.
-            if (numBoxGen - numBoxInScreen < (GameConfig.AUTO_PLAY ? 50000 : 5))
+            if (numBoxGen - numBoxInScreen < (GameConfig.AUTO_PLAY ? 50000 : NUMBER_NOTE_GEN_BEFORE))
             {                  
                 ArrayList listNote = musicController.getNextNotes(isBonusTime);
                 if (listNote == null)
@@ -251,7 +250,7 @@ public class GameController : MonoBehaviour
         GameObject go = soundsPool.getInCache();
         if (go == null)
         {
-            go = new GameObject();;
+            go = new GameObject();
             go.AddComponent<AudioSource>();
             go.GetComponent<AudioSource>().clip = Instrument1;
             go.GetComponent<AudioSource>().outputAudioMixerGroup = mixer;
@@ -477,10 +476,10 @@ public class GameController : MonoBehaviour
     bool isTouchedBox(Vector3 pos, BoxBase boxBase, bool isLongNote = false) {
         // The hit area is 1.1 units either side of the box centre in x, and stretches 0.5 units
         // below the bottom and above the top, along its sizeY.
-        if (boxBase.transform.localPosition.x - 1.1f <= pos.x
-            && boxBase.transform.localPosition.x + 1.1f >= pos.x
-            && boxBase.transform.localPosition.y - 0.5f <= pos.y
-            && boxBase.transform.localPosition.y + boxBase.sizeY + 0.5f >= pos.y)
+        if (boxBase.transform.localPosition.x - BoxBase.SIZE_X <= pos.x
+            && boxBase.transform.localPosition.x + BoxBase.SIZE_X >= pos.x
+            && boxBase.transform.localPosition.y - BoxBase.EXTRA_Y <= pos.y
+            && boxBase.transform.localPosition.y + boxBase.sizeY + BoxBase.EXTRA_Y >= pos.y)
         {
             // An already touched box still counts during a long-note query, so a hold can
             // continue. Otherwise it is skipped, so a tile cannot be played twice.
@@ -776,10 +775,10 @@ public class GameController : MonoBehaviour
         if (numNote == BOX_SQUARE_BONUS)
         {
 
-            GameObject gObj = boxSquareBonusPool.getInCache() as GameObject;
+            GameObject gObj = boxSquareBonusPool.getInCache();
             if (gObj == null)
             {
-                gObj = Instantiate(boxSquareBonusPrefab) as GameObject;
+                gObj = Instantiate(boxSquareBonusPrefab);
                 gObj.transform.SetParent(boxsContainer.transform);
                 boxSquareBonusPool.cacheNew(gObj);
                 BoxBase bs = gObj.GetComponent<BoxBase>();
@@ -789,10 +788,10 @@ public class GameController : MonoBehaviour
         }
         else if (numNote == BOX_SQUARE || sizeY < DEFAULT_BOX_SIZE_OF_NOTE_SINGLE)
         {
-            GameObject gObj = boxSquarePool.getInCache() as GameObject;
+            GameObject gObj = boxSquarePool.getInCache();
             if (gObj == null)
             {
-                gObj = Instantiate(boxSquarePrefab) as GameObject;
+                gObj = Instantiate(boxSquarePrefab);
                 gObj.transform.SetParent(boxsContainer.transform);
                 boxSquarePool.cacheNew(gObj);
                 BoxBase bs = gObj.GetComponent<BoxBase>();
@@ -802,11 +801,11 @@ public class GameController : MonoBehaviour
         }
         else
         {
-            GameObject gObj = boxSquareLongPool.getInCache() as GameObject;
+            GameObject gObj = boxSquareLongPool.getInCache();
 
             if (gObj == null)
             {
-                gObj = Instantiate(boxSquareLongPrefab) as GameObject;
+                gObj = Instantiate(boxSquareLongPrefab);
 
                 gObj.transform.SetParent(boxsContainer.transform);
                 boxSquareLongPool.cacheNew(gObj);
@@ -839,7 +838,7 @@ public class GameController : MonoBehaviour
         {
             currentStar = starTemp;
 
-            GameObject numStarTemp = updateNumStarUI(getGameStarByNotePass(totalNumBoxPass));
+            updateNumStarUI(getGameStarByNotePass(totalNumBoxPass));
             updateEffectByStar(currentStar);
             
             boxSpeed++;
@@ -978,8 +977,8 @@ public class GameController : MonoBehaviour
         _playSound(NOTE_SOUND_FAIL_ID, 2000);
         if (isLongNote)
         {
-            BoxBase bb = boxObj.GetComponent<BoxBase>();
-            boxSelectedFail.showBoxSelectedFail(this, bb.backObj.transform.localScale, boxObj.transform.position);
+            BoxBase boxBase = boxObj.GetComponent<BoxBase>();
+            boxSelectedFail.showBoxSelectedFail(this, boxBase.backObj.transform.localScale, boxObj.transform.position);
         }
         else
         {
@@ -1161,10 +1160,10 @@ public class GameController : MonoBehaviour
 
     public void playAddScoreText(BoxBase target, int score)
     {
-        GameObject gObj = boxNumPool.getInCache() as GameObject;
+        GameObject gObj = boxNumPool.getInCache();
         if (gObj == null)
         {
-            gObj = Instantiate(boxNumTxtPrefab, GameStatic.ins.boxScoreArea) as GameObject;
+            gObj = Instantiate(boxNumTxtPrefab, GameStatic.ins.boxScoreArea);
             boxNumPool.cacheNew(gObj);
 
         }
@@ -1179,12 +1178,12 @@ public class GameController : MonoBehaviour
 
     public void addTouchEffect(Vector3 positon)
     {
-        GameObject gObj = touchEffectPool.getInCache() as GameObject;
+        GameObject gObj = touchEffectPool.getInCache();
 
         if (gObj == null)
         {
 
-            gObj = Instantiate(touchEffectPrefab) as GameObject;
+            gObj = Instantiate(touchEffectPrefab);
             touchEffectPool.cacheNew(gObj);
 
         }

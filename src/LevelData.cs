@@ -70,15 +70,15 @@ public class LevelData
             songName = (string)rootNode["songName"];
             singer = (string)rootNode["singer"];
             numNote = rootNode["num_note"].AsInt;
-            offsetSpeed = (float)rootNode ["speed_offset"].AsFloat;
+            offsetSpeed = rootNode ["speed_offset"].AsFloat;
             // Each star score that is absent takes its default.
-            scoreStar1 = rootNode ["score_star_1"] == null ? 10 : rootNode ["score_star_1"].AsInt;
-            scoreStar2 = rootNode ["score_star_2"] == null ? 20 : rootNode ["score_star_2"].AsInt;
-            scoreStar3 = rootNode ["score_star_3"] == null ? 1000 : rootNode ["score_star_3"].AsInt;
+            scoreStar1 = rootNode ["score_star_1"] == null ? GameConfig.SCORE_STAR_1 : rootNode ["score_star_1"].AsInt;
+            scoreStar2 = rootNode ["score_star_2"] == null ? GameConfig.SCORE_STAR_2 : rootNode ["score_star_2"].AsInt;
+            scoreStar3 = rootNode ["score_star_3"] == null ? GameConfig.SCORE_STAR_3 : rootNode ["score_star_3"].AsInt;
             // Note thresholds are fixed fractions of numNote, e.g. 97 notes gives 24, 48 and 97.
-            numberNoteStar1 = Mathf.FloorToInt(numNote * 0.25f);
-            numberNoteStar2 = Mathf.FloorToInt(numNote * 0.5f);
-            numberNoteStar3 = Mathf.FloorToInt(numNote * 1f);
+            numberNoteStar1 = Mathf.FloorToInt(numNote * GameConfig.NUMBER_NOTE_STAR_1_RATIO);
+            numberNoteStar2 = Mathf.FloorToInt(numNote * GameConfig.NUMBER_NOTE_STAR_2_RATIO);
+            numberNoteStar3 = Mathf.FloorToInt(numNote * GameConfig.NUMBER_NOTE_STAR_3_RATIO);
 
             // Segment layout: each track holds a list of note groups, each group a list of levels,
             // each level a Hashtable with num, length, size_y, speed, notes and extra_notes.
@@ -134,8 +134,8 @@ public class LevelData
 
 	                    Hashtable levelData = new Hashtable ();
 	                    levelData.Add ("num", level ["num"].AsInt);
-	                    levelData.Add ("length", (float)level ["length"].AsFloat);
-	                    levelData.Add ("size_y", (float)level ["size_y"].AsFloat);
+	                    levelData.Add ("length", level ["length"].AsFloat);
+	                    levelData.Add ("size_y", level ["size_y"].AsFloat);
 
 						// Every level copies its track's speed, so levels within one track never
 						// differ in speed.

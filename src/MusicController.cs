@@ -21,7 +21,7 @@ public class MusicController {
 		levelData = new LevelData(name);
 		// Integer division runs before FloorToInt, so this is numNote / 10 rounded down, e.g. 97
 		// notes allows 9 bonus calls.
-		maxNoteBonus = Mathf.FloorToInt(levelData.numNote * 40 / 400);
+		maxNoteBonus = Mathf.FloorToInt(levelData.numNote * GameController.NUMBER_NOTE_BONUS / GameController.TOTAL_NOTE_ABS_PER_SONG);
 		resetData();
 
 	}
@@ -100,12 +100,12 @@ public class MusicController {
 			note.Add("num", GameController.BOX_SQUARE_BONUS);
 			note.Add("speed", 1);
 			note.Add("length", 240);
-			note.Add("size_y", 2.7f);
+			note.Add("size_y", GameController.DEFAULT_BOX_SIZE);
 			note.Add("extra_notes", new ArrayList());
 			ArrayList notesInlevel = new ArrayList ();
 			// A negated box id tells bonus notes apart from song notes.
-			MusicNoteData aa = new MusicNoteData (-GameController.BOX_SQUARE_BONUS, 1, 0, 240, 0, 0f);
-			notesInlevel.Add (aa);
+			MusicNoteData bonusNote = new MusicNoteData (-GameController.BOX_SQUARE_BONUS, 1, 0, 240, 0, 0f);
+			notesInlevel.Add (bonusNote);
 			note.Add ("notes", notesInlevel);
 			ret.Add(note);
 		}
