@@ -71,21 +71,20 @@ public class BallInfo : MonoBehaviour {
 	}
 
 	public void selectBall(){
-		int b = id;
-		int a = GameStatic.getBallSelected ();
+		int selectedId = GameStatic.getBallSelected ();
 		GameSounds.ins.playButtonClick ();
 		// Choosing the ball that is already selected does nothing, not even a purchase check.
-		if (b != a) {
-			GameObject GoOldBall = GameObject.Find ("BallSelected"+b);
-			BallInfo oldBallInfo = GoOldBall.GetComponent<BallInfo> ();
+		if (id != selectedId) {
+			GameObject newBall = GameObject.Find ("BallSelected"+id);
+			BallInfo newBallInfo = newBall.GetComponent<BallInfo> ();
 
 
 			// The price comes from the object found by name. If diamonds fall short, the method
 			// logs and returns before the selection changes.
-			if (!GameStatic.isUnlockBall (b)) {
-				if (GameStatic.getNumDiamond () >= oldBallInfo.price) {
-					GameStatic.addDiamond (-oldBallInfo.price);
-					GameStatic.unLockBall (b);
+			if (!GameStatic.isUnlockBall (id)) {
+				if (GameStatic.getNumDiamond () >= newBallInfo.price) {
+					GameStatic.addDiamond (-newBallInfo.price);
+					GameStatic.unLockBall (id);
 
 					GameStatic.ins.storeController.updateDiamondNum (GameStatic.getNumDiamond());
 				} else {
@@ -96,12 +95,12 @@ public class BallInfo : MonoBehaviour {
 
 			// This reads the saved selection again, which is still the previous ball because
 			// saveBallSelected runs afterwards.
-			GameObject old = GameObject.Find ("BallSelected"+GameStatic.getBallSelected());
-			BallInfo b4 = old.GetComponent<BallInfo> ();
-			b4.updateState (BALL_STATUS.UNSELECTED);
+			GameObject oldBall = GameObject.Find ("BallSelected"+GameStatic.getBallSelected());
+			BallInfo oldBallInfo = oldBall.GetComponent<BallInfo> ();
+			oldBallInfo.updateState (BALL_STATUS.UNSELECTED);
 
-			GameStatic.saveBallSelected (b);
-			oldBallInfo.updateState (BALL_STATUS.SELECTED);
+			GameStatic.saveBallSelected (id);
+			newBallInfo.updateState (BALL_STATUS.SELECTED);
 		}
 	}
 

@@ -79,9 +79,9 @@ public class GameResult : MonoBehaviour
 		dialogCurrentScoreText.text = "Score: " + currentScore;
 		dialogHighScoreText.text = "Best: " + highScore;
 
-		dialogStar1.SetActive(numStar >= 1 ? true : false);
-		dialogStar2.SetActive(numStar >= 2 ? true : false);
-		dialogStar3.SetActive(numStar >= 3 ? true : false);
+		dialogStar1.SetActive(numStar >= 1);
+		dialogStar2.SetActive(numStar >= 2);
+		dialogStar3.SetActive(numStar >= 3);
 
 		timeRemainCountDown.StartRun(totalTimeRemain, done =>
 		{

@@ -46,7 +46,7 @@ public class GameStatic : MonoBehaviour {
         // The launch counter is incremented before it is read, so this launch is included in the
         // comparison that follows.
         UserLocalData.countNumberTimePlayGame();
-        if (UserLocalData.getNumberTimePlayGame() > 10000) {
+        if (UserLocalData.getNumberTimePlayGame() > GameConfig.NUMBER_TIME_PLAY_GAME_TO_LOGIN_GS) {
             // GSM is enabled only once the launch count is above 10000 and is disabled otherwise.
             GetComponent<GSM>().enabled = true;
         }
@@ -118,8 +118,8 @@ public class GameStatic : MonoBehaviour {
     private void checkAndUpdateListSong() {
         // This is a one-time migration gated by the stored setup version. The version is compared
         // with >=, so a device already marked with 13 or higher never repeats it.
-        if (!isSetupStatusListSong(13)) {
-            setupStatusListSong(13);
+        if (!isSetupStatusListSong(GameConfig.SONG_DATA_VERSION)) {
+            setupStatusListSong(GameConfig.SONG_DATA_VERSION);
             if (songData == null) {
                 Debug.LogError("Song Data is null");
                 return;
@@ -134,7 +134,7 @@ public class GameStatic : MonoBehaviour {
                     setSongStatus(song.id, 1);
                     numSongUnlock++;
                 }
-                else if (getHighScoreStar(song.id) >= 2) {
+                else if (getHighScoreStar(song.id) >= GameConfig.NUMBER_STAR_TO_UNLOCK_SONG) {
                     setSongStatus(song.id, 1);
                     numSongUnlock++;
                 }
@@ -144,8 +144,8 @@ public class GameStatic : MonoBehaviour {
                 else {
                     // getPreviousSong returns the song one position earlier in the list. The first
                     // song has none, so it can only pass by the earlier rules.
-                    Song nextSong = getPreviousSong(song.id);
-                    if (nextSong != null && getHighScoreStar(nextSong.id) >= 2) {
+                    Song previousSong = getPreviousSong(song.id);
+                    if (previousSong != null && getHighScoreStar(previousSong.id) >= GameConfig.NUMBER_STAR_TO_UNLOCK_SONG) {
                         setSongStatus(song.id, 1);
                         numSongUnlock++;
                     }
@@ -242,8 +242,8 @@ public class GameStatic : MonoBehaviour {
             return true;
         }
 
-        string smr_url = "/Level/" + songID + ".json";
-        if (ImageDownloader.isFileExist(smr_url)) {
+        string levelPath = "/Level/" + songID + ".json";
+        if (ImageDownloader.isFileExist(levelPath)) {
             return true;
         }
         return false;
@@ -259,7 +259,7 @@ public class GameStatic : MonoBehaviour {
                 return GameConfig.NUMBER_ADS_TO_UNLOCK_SONG_BY_SEGMENT[i, 1];
             }
         }
-        return 3;
+        return GameConfig.NUMBER_ADS_TO_UNLOCK_SONG;
     }
 
     /// <summary>
@@ -272,7 +272,7 @@ public class GameStatic : MonoBehaviour {
                 return GameConfig.NUMBER_STAR_TO_UNLOCK_SONG_BY_SEGMENT[i, 1];
             }
         }
-        return 2;
+        return GameConfig.NUMBER_STAR_TO_UNLOCK_SONG;
     }
 
     /// <summary>
@@ -335,7 +335,7 @@ public class GameStatic : MonoBehaviour {
 
     public static bool canContinue() {
         // Any non-empty saved game data counts as a game that can be continued.
-        return getGameData().Equals(string.Empty) ? false : true;
+        return !getGameData().Equals(string.Empty);
     }
 
     /// <summary>
@@ -394,7 +394,7 @@ public class GameStatic : MonoBehaviour {
 
     public static bool isTutorial() {
         // Only the stored value 1 counts as tutorial done. Any other value reads as false.
-        return PlayerPrefs.GetInt("tutorial", 0) == 1 ? true : false;
+        return PlayerPrefs.GetInt("tutorial", 0) == 1;
     }
 
     public static void saveBallSelected(int ballID) {
@@ -465,7 +465,7 @@ public class GameStatic : MonoBehaviour {
     }
 
     public int getNumberSongClient() {
-        return PlayerPrefs.GetInt("number_song_client", 40);
+        return PlayerPrefs.GetInt("number_song_client", GameConfig.NUMBER_SONG_OFFLINE);
     }
 
     public void addListSongExtends(string songID) {
@@ -478,7 +478,7 @@ public class GameStatic : MonoBehaviour {
     }
 
     public bool isFavoriteSong(string songID) {
-        return PlayerPrefs.GetInt("favorite_song_" + songID, 0) > 0 ? true : false;
+        return PlayerPrefs.GetInt("favorite_song_" + songID, 0) > 0;
     }
 
     public void setNumberAdsOfSong(string songID, int num) {
@@ -491,7 +491,7 @@ public class GameStatic : MonoBehaviour {
     }
 
     public static bool isClickAdsID(int ads_id) {
-        return PlayerPrefs.GetInt("click_ads_" + ads_id, 0) == 0 ? false : true;
+        return PlayerPrefs.GetInt("click_ads_" + ads_id, 0) != 0;
     }
 
     public static void setClickAdsID(int ads_id, int clicked) {
@@ -571,7 +571,7 @@ public class GameStatic : MonoBehaviour {
     }
 
     public bool isBanned() {
-        return PlayerPrefs.GetInt("is_banned", 0) == 1 ? true : false;
+        return PlayerPrefs.GetInt("is_banned", 0) == 1;
     }
 
     public static void setOneSignalPlayerID(string playerID) {
@@ -711,7 +711,7 @@ public class GameStatic : MonoBehaviour {
     /// </summary>
     public void setLastSongsUnlock(string songID) {
         string[] arr = getListLastSongsUnlock();
-        int maxSong = 2;
+        int maxSong = GameConfig.NUMBER_SONG_LAST_UNLOCK;
         string newListSongIDs = string.Empty;
         if (arr.Length == 0) {
             newListSongIDs = songID;

@@ -229,10 +229,10 @@ public class ListSongController : MonoBehaviour, IEnhancedScrollerDelegate
                 if (noticePopupIndex == -1 && i > 0)
                 {
                     int numberStar = GameStatic.getHighScoreStar(songObj.id);
-                    int restAdsNumberToUnlock = 3 - GameStatic.ins.getNumberAdsOfSong(songObj.id);
+                    int restAdsNumberToUnlock = GameConfig.NUMBER_ADS_TO_UNLOCK_SONG - GameStatic.ins.getNumberAdsOfSong(songObj.id);
                     bool isUnlockSong = GameStatic.ins.isSongUnlock(songObj.id);
-                    bool isLastSongLocked = GameStatic.getHighScoreStar(songData.listSong[i - 1].id) < 2;
-                    if (isUnlockSong == false && numberStar < 2 && restAdsNumberToUnlock > 0 && isLastSongLocked)
+                    bool isLastSongLocked = GameStatic.getHighScoreStar(songData.listSong[i - 1].id) < GameConfig.NUMBER_STAR_TO_UNLOCK_SONG;
+                    if (isUnlockSong == false && numberStar < GameConfig.NUMBER_STAR_TO_UNLOCK_SONG && restAdsNumberToUnlock > 0 && isLastSongLocked)
                     {
                         noticePopupIndex = i;
                         index = i;
@@ -310,10 +310,9 @@ public class ListSongController : MonoBehaviour, IEnhancedScrollerDelegate
         // The notice row uses its own prefab and gets no song data.
         if (songInfo.id.Equals("text_notice"))
         {
-            SongUI cellView = scroller.GetCellView(textNoticeSongPrefab) as SongUI; ;
-            return cellView;
+            return scroller.GetCellView(textNoticeSongPrefab);
         }
-        SongUI cellView1 = scroller.GetCellView(songPrefab) as SongUI;
+        SongUI cellView = scroller.GetCellView(songPrefab) as SongUI;
         int numberStar = GameStatic.getHighScoreStar(songInfo.id);
         int numberAdsNeedToUnlock = GameStatic.ins.getNumberAdsNeedToUnLock(GameStatic.ins.getTotalNumberSongUnlock());
         // Unlocked songs show 0 ads left; otherwise the requirement depends on how many songs are
@@ -325,8 +324,8 @@ public class ListSongController : MonoBehaviour, IEnhancedScrollerDelegate
         // notice (9999), every row shows dataIndex+1.
         int index = dataIndex >= this.index ? dataIndex : (dataIndex + 1);
         bool isUnlockSong = GameStatic.ins.isSongUnlock(songInfo.id);
-        cellView1.SetInfo(index.ToString(), songInfo.songName, songInfo.singer, numberStar, songInfo.id, restAdsNumberToUnlock, isFavoriteSong, isUnlockSong, numberAdsNeedToUnlock);
-        return cellView1;
+        cellView.SetInfo(index.ToString(), songInfo.songName, songInfo.singer, numberStar, songInfo.id, restAdsNumberToUnlock, isFavoriteSong, isUnlockSong, numberAdsNeedToUnlock);
+        return cellView;
     }
 
     public int GetNumberOfCells(EnhancedScroller scroller)
@@ -356,8 +355,8 @@ public class ListSongController : MonoBehaviour, IEnhancedScrollerDelegate
     /// </summary>
     public int getStarOfNextSong(string songID)
     {
-        Song NextSong = getNextSong(songID);
-        return NextSong == null ? 0 : GameStatic.getHighScoreStar(NextSong.id);
+        Song nextSong = getNextSong(songID);
+        return nextSong == null ? 0 : GameStatic.getHighScoreStar(nextSong.id);
     }
 
     public Song getSongByID(string songID)
@@ -429,19 +428,19 @@ public class ListSongController : MonoBehaviour, IEnhancedScrollerDelegate
     {
         List<string> newlistSongIds = new List<string>(listSongIds);
         List<string> newlistSongRandom = new List<string>();
-        string kq = string.Empty;
+        string log = string.Empty;
         while (newlistSongIds.Count > 0)
         {
             int index = UnityEngine.Random.Range(0, newlistSongIds.Count);
             newlistSongRandom.Add(newlistSongIds[index]);
-            kq += "\"" + newlistSongIds[index] + "\",";
+            log += "\"" + newlistSongIds[index] + "\",";
             if ((newlistSongIds.Count % 10) == 9)
             {
-                kq += "\n";
+                log += "\n";
             }
             newlistSongIds.RemoveAt(index);
         }
-        Debug.Log(kq);
+        Debug.Log(log);
     }
 
     /// <summary>

@@ -83,7 +83,7 @@ public class MainUI : MonoBehaviour
 
     public void updateScore(int score, bool hasAnim = true)
     {
-        scoreText.text = score.ToString().ToString();
+        scoreText.text = score.ToString();
         // The animation plays only for a nonzero score with hasAnim set, so the reset to zero at
         // the start of a game does not animate.
         if (score > 0 && hasAnim)
@@ -94,7 +94,7 @@ public class MainUI : MonoBehaviour
 
     public void updateHighScore(int number, bool hasAnim = true)
     {
-        highScoreText.text = number.ToString().ToString();
+        highScoreText.text = number.ToString();
         if (hasAnim)
         {
             highScoreAnim.Play("ScoreAnimation");
@@ -134,7 +134,7 @@ public class MainUI : MonoBehaviour
         
         // A revival is offered while fewer than three have been used; loadNewGame resets the count
         // to 0.
-        if (GameStatic.ins.numberRevival < 3)
+        if (GameStatic.ins.numberRevival < GameConfig.NUMBER_REVIVAL_TIME)
         {
             gameResult.showRevivalDialog(song, score, GameStatic.getHighScore(songId), star, speed);
         }
@@ -152,12 +152,12 @@ public class MainUI : MonoBehaviour
                 Debug.Log("data :: " + data.JSON);
                 // The rank fields sit two levels deep in the reply, under data and then data
                 // again.
-                GSData data1 = data.GetGSData("data").GetGSData("data");
-                int currentRank = data1.GetInt("rank").Value;
-                int lastRank = data1.GetInt("last_rank").Value;
-                int totolRank = data1.GetInt("total_rank").Value;
+                GSData rankData = data.GetGSData("data").GetGSData("data");
+                int currentRank = rankData.GetInt("rank").Value;
+                int lastRank = rankData.GetInt("last_rank").Value;
+                int totalRank = rankData.GetInt("total_rank").Value;
                 Debug.Log("currentRank :: " + currentRank);
-                gameResult.updateRankText(currentRank, lastRank, totolRank);
+                gameResult.updateRankText(currentRank, lastRank, totalRank);
             }
         });
 
@@ -413,7 +413,7 @@ public class MainUI : MonoBehaviour
             tabAllSongs.setActive(true);
             tabFavoriteSongs.setActive(false);
 
-            listSongController.loadListSong(1, true);
+            listSongController.loadListSong(ListSongController.ALL_SONGS, true);
             // The scrollbar moves to the end that matches the tab: 0 for all songs and 1 for
             // favourites.
             scrollbar.value = 0;
@@ -423,7 +423,7 @@ public class MainUI : MonoBehaviour
             tabAllSongs.setActive(false);
             tabFavoriteSongs.setActive(true);
 
-            listSongController.loadListSong(2, true);
+            listSongController.loadListSong(ListSongController.FAVOURITE_SONGS, true);
             scrollbar.value = 1;
         }
     }

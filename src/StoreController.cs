@@ -27,7 +27,7 @@ public class StoreController : MonoBehaviour
 	public void loadBallInfo () 
 	{
 		for (int i = 0; i < numBall; i++) {
-			GameObject ballStoreInfo = (GameObject)GameObject.Instantiate(ballStorePrefab);
+			GameObject ballStoreInfo = GameObject.Instantiate(ballStorePrefab);
 			ballStoreInfo.name = "BallSelected"+i;
 			BallInfo ballInfo = ballStoreInfo.GetComponent<BallInfo>();	
 			// Since i is always below numBall here, the price comes from ballsPrice[i]; ballsPrice
