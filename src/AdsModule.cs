@@ -72,15 +72,15 @@ public class AdsModule : MonoBehaviour
 
         // Random.Range on ints excludes the upper bound, so rd runs from 0 to size - 1; with 3
         // entries each has one chance in three.
-        JSONNode o1 = listAds[rd].AsObject;
+        JSONNode adsInfo = listAds[rd].AsObject;
 
         // Missing url, name or description become empty strings.
-        string url = o1["url"] == null ? string.Empty : (string)o1["url"];
-        ads_id = o1["id"].AsInt;
-        string img_url = (string)o1["img_url"];
-        string image_id = (string)o1["image_id"];
-        string name = o1["name"] == null ? string.Empty : (string)o1["name"];
-        string desText = o1["description"] == null ? string.Empty : (string)o1["description"];
+        string url = adsInfo["url"] == null ? string.Empty : (string)adsInfo["url"];
+        ads_id = adsInfo["id"].AsInt;
+        string img_url = (string)adsInfo["img_url"];
+        string image_id = (string)adsInfo["image_id"];
+        string name = adsInfo["name"] == null ? string.Empty : (string)adsInfo["name"];
+        string desText = adsInfo["description"] == null ? string.Empty : (string)adsInfo["description"];
         string image_path = getImagePath(image_id);
 
         nameAds.text = name + string.Empty;

@@ -211,10 +211,9 @@ public class GSM:MonoBehaviour
         {
             Debug.Log("LOGIN");
             _isLogin = true;
-			string id = "";
 			// The device identifier serves as the user name, with a fixed password; an unknown
 			// device fails authentication and is then registered with the same values.
-			AuthenticateUser(SystemInfo.deviceUniqueIdentifier + id,"123", OnAuthentication);
+			AuthenticateUser(SystemInfo.deviceUniqueIdentifier,"123", OnAuthentication);
         }
     }
 
@@ -271,15 +270,15 @@ public class GSM:MonoBehaviour
 
     
 
-    public delegate void AuthCallback (GameSparks.Core.GSData _authresp2,string userId); 
+    public delegate void AuthCallback (GameSparks.Core.GSData response,string userId); 
 
     public void AuthenticateUser(string _userName, string _password, AuthCallback _authcallback)
     {
         // The response time limit is set twice to the same 30 seconds; the second call has no
         // extra effect.
         new AuthenticationRequest()
-        .SetMaxResponseTimeInMillis(30000)
-        .SetMaxResponseTimeInMillis(30000)
+        .SetMaxResponseTimeInMillis(GameConfig.request_time_out)
+        .SetMaxResponseTimeInMillis(GameConfig.request_time_out)
         .SetUserName(_userName)
         .SetPassword(_password)
         .Send((authResp) =>
@@ -293,8 +292,8 @@ public class GSM:MonoBehaviour
                 Debug.LogWarning("GSM| Error Authenticating User \n" + authResp.Errors.JSON);
                 // Reg with authentication Details
                 new RegistrationRequest()
-                  .SetMaxResponseTimeInMillis(30000)
-                  .SetMaxResponseTimeInMillis(30000)
+                  .SetMaxResponseTimeInMillis(GameConfig.request_time_out)
+                  .SetMaxResponseTimeInMillis(GameConfig.request_time_out)
                   .SetDisplayName(_userName)
                   .SetUserName(_userName)
                   .SetPassword(_password)
@@ -454,7 +453,7 @@ public class GSM:MonoBehaviour
 
         new LogEventRequest().SetEventKey(GSM.user_data_request)
         .SetEventAttribute(GSM.data, eventData)
-        .SetMaxResponseTimeInMillis(30000)
+        .SetMaxResponseTimeInMillis(GameConfig.request_time_out)
         .Send((response) =>
         {
             if (!response.HasErrors)
@@ -507,8 +506,8 @@ public class GSM:MonoBehaviour
         eventData.AddString("userName", userName);
         new LogEventRequest().SetEventKey(user_data_request)
         .SetEventAttribute(data, eventData)
-        .SetMaxResponseTimeInMillis(30000)
-        .SetMaxResponseTimeInMillis(30000)
+        .SetMaxResponseTimeInMillis(GameConfig.request_time_out)
+        .SetMaxResponseTimeInMillis(GameConfig.request_time_out)
         .Send((response) =>
         {
             if (!response.HasErrors)
@@ -528,8 +527,8 @@ public class GSM:MonoBehaviour
     {
         new LogEventRequest().SetEventKey(GSM.user_data_request)
         .SetEventAttribute(GSM.data, gsData)
-        .SetMaxResponseTimeInMillis(30000)
-        .SetMaxResponseTimeInMillis(30000)
+        .SetMaxResponseTimeInMillis(GameConfig.request_time_out)
+        .SetMaxResponseTimeInMillis(GameConfig.request_time_out)
         .Send((response) =>
         {
             if (!response.HasErrors)
@@ -549,8 +548,8 @@ public class GSM:MonoBehaviour
         gsData.AddBoolean("update_player_data", true);
         new LogEventRequest().SetEventKey(GSM.user_data_request)
         .SetEventAttribute(GSM.data, gsData)
-        .SetMaxResponseTimeInMillis(30000)
-        .SetMaxResponseTimeInMillis(30000)
+        .SetMaxResponseTimeInMillis(GameConfig.request_time_out)
+        .SetMaxResponseTimeInMillis(GameConfig.request_time_out)
         .Send((response) =>
         {
             if (!response.HasErrors)
@@ -693,7 +692,7 @@ public class GSM:MonoBehaviour
 
         new LogEventRequest().SetEventKey(GSM.user_data_request)
         .SetEventAttribute(GSM.data, eventData)
-        .SetMaxResponseTimeInMillis(30000)
+        .SetMaxResponseTimeInMillis(GameConfig.request_time_out)
         .Send((response) =>
         {
             if (!response.HasErrors)
@@ -726,7 +725,7 @@ public class GSM:MonoBehaviour
 
         new LogEventRequest().SetEventKey(GSM.user_data_request)
         .SetEventAttribute(GSM.data, eventData)
-        .SetMaxResponseTimeInMillis(30000)
+        .SetMaxResponseTimeInMillis(GameConfig.request_time_out)
         .Send((response) =>
         {
             if (!response.HasErrors)

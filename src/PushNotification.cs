@@ -34,7 +34,7 @@ public class PushNotification : MonoBehaviour {
 			.HandleNotificationOpened (HandleNotificationOpened)
 			.EndInit ();
 
-        OneSignal.SendTag("appID", "com.example.pianogame");
+        OneSignal.SendTag("appID", GameConfig.APP_ID);
 
         if (instance == null) {
 			instance = this;
@@ -48,7 +48,6 @@ public class PushNotification : MonoBehaviour {
 		if (!isUpdatePlayerID && GSM.isLogin) {
 			OneSignal.IdsAvailable((playerID, token) => {
 				isUpdatePlayerID = true;
-				string oneSignalplyerIDtemp = GameStatic.getOneSignalPlayerID();
 				GSM.sendOneSignalPlayerID (playerID, delegate (GSData result) {
 					GameStatic.setOneSignalPlayerID (playerID);
 				});
