@@ -73,12 +73,12 @@ public class AppUtil {
 	public static  Rect GetRect(GameObject obj){
 		RectTransform rect = obj.GetComponent<RectTransform> ();
 		Rect rectUI = rect.rect;
-		Vector3 viTriUI = rect.localPosition;
+		Vector3 positionUI = rect.localPosition;
 		float percent_width = Screen.width / WIDTH;
 		float percent_height = Screen.height / HEIGHT;
-		Rect rect_ab = new Rect ((WIDTH / 2 + viTriUI.x) * percent_width, (HEIGHT / 2 + viTriUI.y) * percent_height, 
+		Rect screenRect = new Rect ((WIDTH / 2 + positionUI.x) * percent_width, (HEIGHT / 2 + positionUI.y) * percent_height, 
 			rectUI.width * percent_width, rectUI.height * percent_height);
-		return rect_ab;
+		return screenRect;
 	}
 
 	public static Vector3 GetRectPosition(GameObject obj){
@@ -91,10 +91,10 @@ public class AppUtil {
 	/// </summary>
 	public static Texture2D WriteTexture(Rect? rect = null){
 		Rect captureRect = rect.HasValue ? rect.Value : new Rect (0, 0, Screen.width, Screen.height);
-		Texture2D texture_p = new Texture2D ((int)captureRect.width, (int)captureRect.height, TextureFormat.RGB24, false);
-		texture_p.ReadPixels (captureRect, 0, 0);
-		texture_p.Apply ();
-		return texture_p;
+		Texture2D texture = new Texture2D ((int)captureRect.width, (int)captureRect.height, TextureFormat.RGB24, false);
+		texture.ReadPixels (captureRect, 0, 0);
+		texture.Apply ();
+		return texture;
 	}
 
 	/// <summary>
@@ -107,7 +107,7 @@ public class AppUtil {
 			TextureScale.Point (tex, (int)(tex.width * resizeScale), (int)(tex.height * resizeScale));
 		}
 
-		var bytes_ = tex.EncodeToPNG ();
+		var bytes = tex.EncodeToPNG ();
 
 		if (fileName.Length == 0) {
 			fileName = "image";
@@ -116,7 +116,7 @@ public class AppUtil {
 		if (!Application.isEditor) {
 			fileName = FilePath + "/" + fileName;
 		}
-		File.WriteAllBytes (fileName, bytes_);
+		File.WriteAllBytes (fileName, bytes);
 	}
 
 	public static void WritePNGtoRect(Rect? rect = null, string fileName = ""){
@@ -129,23 +129,23 @@ public class AppUtil {
 	/// </summary>
 	public static void WriteTexture(string imageName, string format = "png"){
 		Texture2D tex = Resources.Load<Texture2D>("Textures/" + imageName);
-		byte[] bytes_;
+		byte[] bytes;
 		switch (format) {
 		case "jpg":
-			bytes_ = tex.EncodeToJPG ();
+			bytes = tex.EncodeToJPG ();
 			break;
 		default:
-			bytes_ = tex.EncodeToPNG ();
+			bytes = tex.EncodeToPNG ();
 			break;
 		}
-		File.WriteAllBytes (FilePath + "/" + imageName + "." + format, bytes_);
+		File.WriteAllBytes (FilePath + "/" + imageName + "." + format, bytes);
 	}
 
 	public static void Share(string text, string textureUrl = null){
 		if (Application.isMobilePlatform) {
-			SocialConnector.SocialConnector.Share (string.Empty + text + string.Empty, string.Empty, textureUrl);
+			SocialConnector.SocialConnector.Share (SHARE_BEFORE_TEXT + text + SHARE_AFTER_TEXT, string.Empty, textureUrl);
 		}else{
-			Debug.Log (string.Empty + text + string.Empty);
+			Debug.Log (SHARE_BEFORE_TEXT + text + SHARE_AFTER_TEXT);
 		}
 	}
 
@@ -235,9 +235,9 @@ public class AppUtil {
 		if (fileInfo != null && fileInfo.Exists) {
 			FileStream fs = new FileStream(path, FileMode.Open);
 			BinaryReader br = new BinaryReader(fs);
-			byte[] bb = br.ReadBytes((int)br.BaseStream.Length);
+			byte[] bytes = br.ReadBytes((int)br.BaseStream.Length);
 			br.Close();
-			return bb;
+			return bytes;
 		}
 		return null;
 	}

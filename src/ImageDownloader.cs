@@ -187,7 +187,7 @@ public class ImageDownloader : MonoBehaviour
     /// </summary>
     public static Sprite loadSprite(string imageName)
     {
-        Sprite kq = null;
+        Sprite sprite = null;
         byte[] bytes = new byte[0];
         try
         {
@@ -196,20 +196,20 @@ public class ImageDownloader : MonoBehaviour
         catch (Exception ex)
         {
             CustomDebug.Log(ex.ToString());
-            return kq;
+            return sprite;
         }
         if (bytes == null || bytes.Length == 0)
         {
-            return kq;
+            return sprite;
         }
         Texture2D tex = new Texture2D(2, 2);
         bool isLoadImageSuccess = tex.LoadImage(bytes);
         if (!isLoadImageSuccess)
         {
-            return kq;
+            return sprite;
         }
-        kq = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
-        return kq;
+        sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
+        return sprite;
     }
 
     /// <summary>
@@ -218,16 +218,16 @@ public class ImageDownloader : MonoBehaviour
     /// </summary>
     public static string loadText(string name)
     {
-        string kq = string.Empty;
+        string text = string.Empty;
         try
         {
-            kq = File.ReadAllText(Application.persistentDataPath + "/" + name);
+            text = File.ReadAllText(Application.persistentDataPath + "/" + name);
         }
         catch (Exception ex)
         {
             CustomDebug.Log(ex.ToString());
         }
-        return kq;
+        return text;
     }
 
     /// <summary>
