@@ -11,7 +11,6 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 using GoogleMobileAds.Api;
 using System;
-using GoogleMobileAds;
 using GameSparks.Core;
 
 public class AdsManager : MonoBehaviour {
@@ -212,8 +211,6 @@ public class AdsManager : MonoBehaviour {
 
     public void HandleRewardBasedVideoRewarded(object sender, Reward args)
     {
-        string type = args.Type;
-        double amount = args.Amount;
         rewardAdsSuccess = true;
     }
 
@@ -358,8 +355,7 @@ public class AdsManager : MonoBehaviour {
     /// </summary>
     void RequestInterstitial()
     {
-        string adUnitId = admob_full_video_id;
-        interstitial = new InterstitialAd(adUnitId);
+        interstitial = new InterstitialAd(admob_full_video_id);
         AdRequest request = new AdRequest.Builder().Build();
         interstitial.LoadAd(request);
     }
@@ -367,14 +363,12 @@ public class AdsManager : MonoBehaviour {
     void RequestRewardBasedVideo()
     {
 
-		string adUnitId = admob_reward_video_id;
-
         // The rewarded ad is a shared singleton, so the same object is reloaded each time.
         rewardBasedVideo = RewardBasedVideoAd.Instance;
 
         AdRequest request = new AdRequest.Builder()
                 .Build();
-        rewardBasedVideo.LoadAd(request, adUnitId);
+        rewardBasedVideo.LoadAd(request, admob_reward_video_id);
 
         // Handlers are attached only once; without the flag each reload would add another handler
         // and fire the callbacks several times.

@@ -7,9 +7,6 @@
  * otherwise the song still starts, after a download if its data is not yet stored.
  */
 using DG.Tweening;
-using DG.Tweening.Core.Easing;
-using DG.Tweening.Plugins.Core.PathCore;
-using DG.Tweening.Plugins.Options;
 using EnhancedUI.EnhancedScroller;
 
 using UnityEngine;
@@ -145,7 +142,7 @@ public MainUI mainUI;
 		// The stored flag, not the star's current look, decides the new state; it is inverted and
 		// written back as 1 for favorite and 0 for not.
 		bool currentFavorite = GameStatic.ins.isFavoriteSong(songID);
-		favoriteStar.setActive(currentFavorite?false:true);
+		favoriteStar.setActive(!currentFavorite);
 		GameStatic.ins.setFavoriteSong(songID, currentFavorite?0:1);
 		GameSounds.ins.playButtonClick();
 

@@ -109,8 +109,3 @@ namespace DG.Tweening
         public static int DOKill(this Component c, bool complete = false) { Tween.Kill(c); return 0; }
     }
 }
-
-// These namespaces are named by `using` lines only; a type marks each so that they exist.
-namespace DG.Tweening.Core.Easing { public static class EaseManager { } }
-namespace DG.Tweening.Plugins.Core.PathCore { public class Path { } }
-namespace DG.Tweening.Plugins.Options { public struct VectorOptions { } }

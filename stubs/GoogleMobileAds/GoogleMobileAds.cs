@@ -2,8 +2,6 @@
 // a shown video plays to its end, and each prints one "ad: …" line for what the phone would show.
 using System;
 
-namespace GoogleMobileAds { }
-
 namespace GoogleMobileAds.Api
 {
     public static class MobileAds
@@ -26,7 +24,7 @@ namespace GoogleMobileAds.Api
     }
 
     public class AdFailedToLoadEventArgs : EventArgs { public string Message; }
-    public class Reward : EventArgs { public string Type = "coins"; public double Amount = 1; }
+    public class Reward : EventArgs { }
 
     public class BannerView
     {
