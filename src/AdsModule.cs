@@ -163,8 +163,7 @@ public class AdsModule : MonoBehaviour
             return new JSONArray();
         }
 
-        JSONArray list = JSON.Parse(listStrAds).AsArray;
-        return list;
+        return JSON.Parse(listStrAds).AsArray;
     }
 
     /// <summary>

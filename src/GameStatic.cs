@@ -554,8 +554,7 @@ public class GameStatic : MonoBehaviour {
         string logString = PlayerPrefs.GetString("log_buy_coin_data", string.Empty);
         // With no stored log this returns a new empty array rather than parsing an empty string.
         if (logString != null && !logString.Equals(string.Empty)) {
-            logArray = SimpleJSON.JSON.Parse(logString).AsArray;
-            return logArray;
+            return SimpleJSON.JSON.Parse(logString).AsArray;
         }
         return logArray;
     }
@@ -615,8 +614,7 @@ public class GameStatic : MonoBehaviour {
         string listSongID = PlayerPrefs.GetString("list_new_song_id", string.Empty);
         // An empty string is turned into a zero-length array. Split would otherwise return one
         // empty id.
-        string[] arrID = listSongID.Equals(string.Empty) ? new string[0] : listSongID.Split(new char[] { ',' });
-        return arrID;
+        return listSongID.Equals(string.Empty) ? new string[0] : listSongID.Split(new char[] { ',' });
     }
 
     public void setSongName(string songID, string name) {
@@ -659,8 +657,7 @@ public class GameStatic : MonoBehaviour {
 
     public string[] getListSongsExtra() {
         string listSongID = PlayerPrefs.GetString("list_song_extra_id", string.Empty);
-        string[] arrID = listSongID.Equals(string.Empty) ? new string[0] : listSongID.Split(new char[] { ',' });
-        return arrID;
+        return listSongID.Equals(string.Empty) ? new string[0] : listSongID.Split(new char[] { ',' });
     }
 
     public void addSongExtra(string songID) {
@@ -701,8 +698,7 @@ public class GameStatic : MonoBehaviour {
 
     public string[] getListLastSongsUnlock() {
         string listSongID = PlayerPrefs.GetString("last_songs_unlock", string.Empty);
-        string[] arrID = listSongID.Equals(string.Empty) ? new string[0] : listSongID.Split(new char[] { ',' });
-        return arrID;
+        return listSongID.Equals(string.Empty) ? new string[0] : listSongID.Split(new char[] { ',' });
     }
 
     /// <summary>

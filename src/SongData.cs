@@ -15,7 +15,6 @@ public class SongData : ScriptableObject
     public void AddSong(string name, string singer, string id)
     {
         // New songs are always added with the flag set to false.
-        var s = new Song(id, name, singer, false);
-        listSong.Add(s);
+        listSong.Add(new Song(id, name, singer, false));
     }
 }
