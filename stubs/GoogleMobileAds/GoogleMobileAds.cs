@@ -1,4 +1,4 @@
-// Stand-in for the AdMob plug-in (GoogleMobileAds, GoogleMobileAds.Api): ads are always ready,
+// Stand-in for the AdMob plug-in (GoogleMobileAds.Api): ads are always ready,
 // a shown video plays to its end, and each prints one "ad: …" line for what the phone would show.
 using System;
 
